@@ -7,6 +7,7 @@ using ACS_Parking.Commons.VideoRecognition;
 using ACS_Parking.Model;
 using ACS_SocketLib;
 using Util;
+using CommonData = ACS_Parking.Commons.CommonData;
 
 namespace Rennemex.Parking.Process_Trigger
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ACS_Parking.Commons.CommonInterface;
 using ACS_Parking.Commons.CommonData;
-using ACS_Parking.Commons.BitmapInfo;
 using ACS_Parking.BLL;
 using ACS_Parking.Commons;
 using ACS_SocketLib;
@@ -16,6 +15,8 @@ using RFInterfaceLib;
 using RFInterfaceModel;
 using Parking_UploadDataToYouCaiService;
 using SuTongETCLib;
+using tc_chargerecordinfo = ACS_Parking.Model.tc_chargerecordinfo;
+using CommonData = ACS_Parking.Commons.CommonData;
 
 namespace Rennemex.Parking.Process_Trigger
 {
@@ -269,7 +270,7 @@ namespace Rennemex.Parking.Process_Trigger
                                 });
                             }
                             else
-                                cn("信息提示", message);
+                                AlertOutEvent("信息提示", message);
                         }
                     }
                 }
@@ -347,8 +348,8 @@ namespace Rennemex.Parking.Process_Trigger
                 var result = GateClass.EachIssue_IsValidity(outUserinfo.NewCarCode);
                 if (result)
                 {
-                    if (cy != null)
-                        cy(outUserinfo);
+                    if (LongUserIsExpiredEvent != null)
+                        LongUserIsExpiredEvent(outUserinfo);
                     return false;
                 }
             }

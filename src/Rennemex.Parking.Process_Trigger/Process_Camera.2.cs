@@ -5,17 +5,13 @@ using ACS_Parking.Model;
 using ACS_Parking.Commons.CommonInterface;
 using ACS_Parking.Commons;
 using System.Threading;
-using Parking_UploadDataToPrivoZoService;
 using ACS_Parking.Commons.VideoRecognition;
 using PakingVideo_ParkingCharge;
-using ACS_Parking.Commons.CommonDelegate;
 using ACS_Parking.Commons.CommonBusiness;
 using ACS_SocketLib;
-using YcUploadDataInterfaceNew;
 using ACS_Parking.Commons.CommonData;
 using SuTongETCLib;
 using Util;
-using ACS_Parking.Commons.SDK_Struct.ETC.GuoYaoYun;
 using System.Threading.Tasks;
 
 namespace Rennemex.Parking.Process_Trigger
@@ -214,7 +210,7 @@ namespace Rennemex.Parking.Process_Trigger
                     return;
                 }
 
-                if (null != cz)
+                if (null != CarInEvent)
                 {
                     var triggerCarCodeInData = new TriggerCarCodeInData(data.NewCarCode, data.ChannelID, data.CurrentTime, data.triggerCarCodeInType, data.IsLongUser ? 1 : 0, "");
 
@@ -222,7 +218,7 @@ namespace Rennemex.Parking.Process_Trigger
                     {
                         try
                         {
-                            cz(triggerCarCodeInData);
+                            CarInEvent(triggerCarCodeInData);
                         }
                         catch (Exception ex)
                         {
@@ -240,11 +236,11 @@ namespace Rennemex.Parking.Process_Trigger
         public void SendCarChargeData(CarChargeData data)
         {
             #region 发送机器人缴费信息
-            if (da != null)
+            if (CarChargeEvent != null)
             {
                 Task.Factory.StartNew(() =>
                 {
-                    da(data);
+                    CarChargeEvent(data);
                 });
             }
             #endregion
@@ -371,8 +367,8 @@ namespace Rennemex.Parking.Process_Trigger
                     stopNum_i = int.Parse(parkinglotinfo.StopCw.ToString().PadLeft(4, '0'));
                     tmpNum = int.Parse(parkinglotinfo.PrepCw.ToString().PadLeft(4, '0'));
                     tmpNum = tmpNum > 0 ? tmpNum : 0;
-                    if (null != db)
-                        db(maxNum_i, stopNum_i, tmpNum);
+                    if (null != ShowParkingNumberEvent)
+                        ShowParkingNumberEvent(maxNum_i, stopNum_i, tmpNum);
                 }
             }
         }
@@ -539,7 +535,7 @@ namespace Rennemex.Parking.Process_Trigger
 
                 tc_parkinglotinfo inOrOutModel = null;
                 ValidationGateClass validateGateClass = new ValidationGateClass();
-                bool isInNoBrakeList = validateGateClass.IsAuxiliaryChannelInOrOut(model.ParkingLotID, TableDataCache.AllParkinglotinfoList, out inOrOutModel);
+                bool isInNoBrakeList = validateGateClass.IsAuxiliaryChannelInOrOut(model.ParkingLotID, TableDataCache.AllParkinglotinfoList, ref inOrOutModel);
                 var lst = TableDataCache.AllModelCameraList.FindAll(t => t.ChannelID == model.ChannelID);
 
                 view_camerabychannel theCamerabychannelmodel = null;

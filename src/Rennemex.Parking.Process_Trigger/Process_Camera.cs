@@ -11,6 +11,7 @@ using System.Drawing.Imaging;
 using ACS_Parking.Commons.VideoRecognition;
 using Parking_UploadDataToYouCaiService;
 using SuTongETCLib;
+using CommonData = ACS_Parking.Commons.CommonData;
 
 namespace Rennemex.Parking.Process_Trigger
 {

@@ -346,8 +346,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="modelList">场内记录列表集合</param>
         public void Bind_InNoCarCodeList(string CarCode, DateTime InTime, int ChannelID, out List<tc_usercrdtm> modelList)
         {
-            if (cj != null)
-                cj(CarCode, InTime, ChannelID, out modelList);
+            if (Bind_InNoCarCodeListEvent != null)
+                Bind_InNoCarCodeListEvent(CarCode, InTime, ChannelID, out modelList);
             else
                 modelList = null;
         }
@@ -361,8 +361,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="cameraResult">接收识别结果</param>
         public void Bind_InOutList(string CarCode, DateTime EventDt, int InOrOut, int ChannelID, CameraResult cameraResult)
         {
-            if (cl != null)
-                cl(CarCode, EventDt, InOrOut, ChannelID, cameraResult);
+            if (Bind_InOutListEvent != null)
+                Bind_InOutListEvent(CarCode, EventDt, InOrOut, ChannelID, cameraResult);
         }
 
         /// <summary>
@@ -372,8 +372,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="message">描述信息</param>
         public void AlertIn(string system,string message)
         {
-            if (cm != null)
-                cm(system,message);
+            if (AlertInEvent != null)
+                AlertInEvent(system,message);
         }
         /// <summary>
         /// 警告提醒
@@ -382,8 +382,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="message">描述信息</param>
         public void AlertOut(string system, string message)
         {
-            if (cn != null)
-                cn(system, message);
+            if (AlertOutEvent != null)
+                AlertOutEvent(system, message);
         }
         /// <summary>
         /// 警告提醒
@@ -392,8 +392,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="message">描述信息</param>
         public void AlertWarn(string system, string message)
         {
-            if (co != null)
-                co(system, message);
+            if (AlertWarnEvent != null)
+                AlertWarnEvent(system, message);
         }
         /// <summary>
         /// 【入口】绑定无牌车进场待缴费列表
@@ -401,8 +401,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="List_tempCarWaitInfo"></param>
         public void BindDridControlTempWaitInRecord(List<InData> List_tempCarWaitInfo)
         {
-            if (cp != null)
-                cp(List_tempCarWaitInfo);
+            if (BindDridControlTempWaitInRecordEvent != null)
+                BindDridControlTempWaitInRecordEvent(List_tempCarWaitInfo);
         }
         /// <summary>
         /// 【出场】界面显示车牌
@@ -410,8 +410,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="pateno"></param>
         public void BindtxtCheckCarCode(string pateno)
         {
-            if (cq != null)
-                cq(pateno);
+            if (BindtxtCheckCarCodeEvent != null)
+                BindtxtCheckCarCodeEvent(pateno);
         }
         /// <summary>
         /// 【出场】界面显示客户信息
@@ -419,8 +419,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo">出场返回车辆参数</param>
         public void ShowOutUserinfo(OutUserinfo outUserinfo)
         {
-            if (cr != null)
-                cr(outUserinfo);
+            if (ShowOutUserinfoEvent != null)
+                ShowOutUserinfoEvent(outUserinfo);
         }
         /// <summary>
         /// 【出场】用户选择进场记录委托声明【主线程调用】
@@ -428,9 +428,9 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="modelList">场内记录集合</param>
         public void ShowInRecordList(OutUserinfo outUserinfo, List<tc_usercrdtm_in> modelList)
         {
-            if (cs != null)
+            if (ShowInRecordListEvent != null)
             {
-                cs(outUserinfo, modelList);
+                ShowInRecordListEvent(outUserinfo, modelList);
             }
         }
         /// <summary>
@@ -439,9 +439,9 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void AlterNoInRecord(OutUserinfo outUserinfo)
         {
-            if (cx != null)
+            if (AlterNoInRecordEvent != null)
             {
-                cx(outUserinfo);
+                AlterNoInRecordEvent(outUserinfo);
             }
         }
         /// <summary>
@@ -450,8 +450,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void InnerChargedAler(OutUserinfo outUserinfo)
         {
-            if (ct != null)
-                ct(outUserinfo);
+            if (InnerChargedAlerEvent != null)
+                InnerChargedAlerEvent(outUserinfo);
         }
         /// <summary>
         /// 【出场】缴费并放行提醒
@@ -459,8 +459,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void ChargeReleaseAler(OutUserinfo outUserinfo)
         {
-            if (cu != null)
-                cu(outUserinfo);
+            if (ChargeReleaseAlerEvent != null)
+                ChargeReleaseAlerEvent(outUserinfo);
         }
         /// <summary>
         /// 票箱费用提醒
@@ -471,8 +471,8 @@ namespace Rennemex.Parking.Process_Trigger
         {
             try
             {
-                if (cv != null)
-                    cv(outUserinfo, ledNewDate);
+                if (ShowMoneyByTicketEvent != null)
+                    ShowMoneyByTicketEvent(outUserinfo, ledNewDate);
             }catch(Exception ex)
             {
                 LogFile.WriteLogMessage("票箱费用提醒,异常"+ex.ToString());
@@ -484,8 +484,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void NullCarCodeAler(OutUserinfo outUserinfo)
         {
-            if (cw != null)
-                cw(outUserinfo);
+            if (NullCarCodeAlerEvent != null)
+                NullCarCodeAlerEvent(outUserinfo);
         }
         /// <summary>
         /// 取消
@@ -493,8 +493,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void CancelCortol(OutUserinfo outUserinfo = null)
         {
-            if (ck != null)
-                ck(outUserinfo);
+            if (CancelCortolEvent != null)
+                CancelCortolEvent(outUserinfo);
 
             if (outUserinfo != null)
             {
@@ -553,8 +553,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="outUserinfo"></param>
         public void ShowCrdtmInImage(OutUserinfo outUserinfo)
         {
-            if (dc != null)
-                dc(outUserinfo);
+            if (ShowCrdtmInImageEvent != null)
+                ShowCrdtmInImageEvent(outUserinfo);
         }
 
         /// <summary>
@@ -573,9 +573,9 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="o"></param>
         public void BeginAction(Action<object> act, object o)
         {
-            if (dd != null)
+            if (BeginActionEvent != null)
             {
-                dd(act, o);
+                BeginActionEvent(act, o);
             }
             else
             {

@@ -52,7 +52,7 @@ namespace Rennemex.Parking.Process_Trigger
             #region 执行添加通行记录
             Util.LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 开始添加进出记录");
 
-            CarInOutRecords.Save_CarInOrOutRecordByCarCode(outUserinfo.ChannelID, outUserinfo.ParkingLotInfoID, outUserinfo.NewCarCode, outUserinfo.CarCode2, outUserinfo.CurrentTime, 1, outUserinfo.OutImagePath, outUserinfo.ChargeRuleID, outUserinfo.InGuid, outUserinfo.CarType, outUserinfo.CarColor, outUserinfo.Plate_Color, outUserinfo.CarBrand, outUserinfo.Reliability, ref soleRecordId, outUserinfo.Serial, outUserinfo.Result);
+            CarInOutRecords.Save_CarInOrOutRecordByCarCode(outUserinfo.ChannelID, outUserinfo.ParkingLotInfoID, outUserinfo.NewCarCode, outUserinfo.CarCode2, outUserinfo.CurrentTime, 1, outUserinfo.OutImagePath, outUserinfo.ChargeRuleID, outUserinfo.InGuid, outUserinfo.CarType, outUserinfo.CarColor, outUserinfo.Plate_Color, outUserinfo.CarBrand, outUserinfo.Reliability, out soleRecordId, outUserinfo.Serial, outUserinfo.Result);
 
             Util.LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 结束添加进出记录");
             Util.LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 开始删除当前车牌的触发记录");
@@ -70,8 +70,8 @@ namespace Rennemex.Parking.Process_Trigger
                 blltc_carin_flag.DeleteArrearsByCarCode(outUserinfo.NewCarCode);
             }
 
-            if (ci != null)
-                ci(outUserinfo);
+            if (ChargedAlterEvent != null)
+                ChargedAlterEvent(outUserinfo);
 
             #endregion
 

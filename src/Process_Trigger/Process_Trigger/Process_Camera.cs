@@ -11,6 +11,7 @@ using Util;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using CommonData = ACS_Parking.Commons.CommonData;
 
 namespace Rennemex.Parking.Process_Trigger
 {

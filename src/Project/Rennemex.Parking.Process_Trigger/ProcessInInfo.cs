@@ -10,6 +10,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using RFInterfaceLib;
 using ACS_Parking.Commons.CommonInterface;
+using tc_parkinglotinfo = ACS_Parking.Model.tc_parkinglotinfo;
+using tc_recognitioncamera = ACS_Parking.Model.tc_recognitioncamera;
+using view_camerabychannel = ACS_Parking.Model.view_camerabychannel;
 
 namespace Rennemex.Parking.Process_Trigger
 {

@@ -6,13 +6,19 @@ using ACS_Parking.Commons.CommonInterface;
 using ACS_Parking.Commons.VideoRecognition;
 using ACS_Parking.Model;
 using ACS_SocketLib;
-using ACS_SocketLib.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Xml.Serialization;
 using Util;
+using tc_carin_flag = ACS_Parking.BLL.tc_carin_flag;
+using tc_channel = ACS_Parking.BLL.tc_channel;
+using tc_ledinfo = ACS_Parking.Model.tc_ledinfo;
+using tc_deptcarinfo = ACS_Parking.BLL.tc_deptcarinfo;
+using tc_userinfo = ACS_Parking.BLL.tc_userinfo;
+using tc_usercrdtm_in = ACS_Parking.Model.tc_usercrdtm_in;
+using view_camerabychannel = ACS_Parking.Model.view_camerabychannel;
 
 namespace Rennemex.Parking.Process_Trigger
 {
@@ -980,7 +986,7 @@ namespace Rennemex.Parking.Process_Trigger
         public void GetIsLongUserCarCodeAlterAgain()
         {
             int l = 0;
-            if (Userinfo != null && LongUserInTempUserCharge(NewCarCode, out l) && ConfigInfo.IsLongUserCarCodeAlter)
+            if (Userinfo != null && GateClass.LongUerInTempUserCharge(NewCarCode, ref l) && ConfigInfo.IsLongUserCarCodeAlter)
             {
 
                 IsLongUserToTemp = true;

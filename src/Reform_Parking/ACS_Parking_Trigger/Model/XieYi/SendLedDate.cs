@@ -7,6 +7,8 @@ using ACS_SocketLib;
 using System.Threading;
 using ACS_Parking.BLL;
 using System.Threading.Tasks;
+using tc_ledinfo = ACS_Parking.Model.tc_ledinfo;
+using tc_channel = ACS_Parking.BLL.tc_channel;
 
 namespace Rennemex.Parking.Process_Trigger
 {

@@ -1,18 +1,18 @@
 using ACS_Parking.BLL;
 using ACS_Parking.Commons;
-using ACS_Parking.Commons.CommonClass;
 using ACS_Parking.Commons.CommonData;
 using ACS_Parking.Commons.CommonInterface;
-using ACS_Parking.Commons.SerialPortCommon;
-using ACS_Parking.Commons.ShiTone;
 using ACS_Parking.Commons.VideoRecognition;
-using ACS_Parking.Commons.WebSocker;
 using ACS_Parking.DAL;
 using ACS_Parking.Model;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Timers;
+using CommonData = ACS_Parking.Commons.CommonData;
+using tc_usercrdtm = ACS_Parking.Model.tc_usercrdtm;
+using tc_usercrdtm_in = ACS_Parking.Model.tc_usercrdtm_in;
+using view_camerabychannel = ACS_Parking.Model.view_camerabychannel;
 namespace Rennemex.Parking.Process_Trigger
 {
     public partial class Process_Camera : ICoreControl
@@ -26,6 +26,39 @@ namespace Rennemex.Parking.Process_Trigger
         public static IProcess_CameraInterface Process_CameraInterface;
         private ACS_Parking.BLL.view_deptuser bllview_deptuser = new ACS_Parking.BLL.view_deptuser();
         private ACS_Parking.BLL.pb_similarcarcode BLL_similarcarcode = new ACS_Parking.BLL.pb_similarcarcode();
+        private static ValidationGateClass GateClass = new ValidationGateClass();
+        private static ACS_Parking.BLL.tc_cartriggerrecords bll_Trigger = new ACS_Parking.BLL.tc_cartriggerrecords();
+        private static ACS_Parking.BLL.tc_youcaichargeinfo bll_YouCaiCharge = new ACS_Parking.BLL.tc_youcaichargeinfo();
+        private static ACS_Parking.BLL.tc_usercrdtm_in_auxiliary bll_auxiliary_in = new ACS_Parking.BLL.tc_usercrdtm_in_auxiliary();
+        private static ACS_Parking.BLL.tc_channel bll_channel = new ACS_Parking.BLL.tc_channel();
+        private static ACS_Parking.BLL.tc_usercrdtm_in bll_crdtmIn = new ACS_Parking.BLL.tc_usercrdtm_in();
+        private static ACS_Parking.BLL.tc_usercrdtm_out bll_crdtmout = new ACS_Parking.BLL.tc_usercrdtm_out();
+        private static ACS_Parking.BLL.tc_tempcarwaitinfo bll_tempcarwaitinfo = new ACS_Parking.BLL.tc_tempcarwaitinfo();
+        private static ACS_Parking.BLL.tc_userinfo bll_user = new ACS_Parking.BLL.tc_userinfo();
+        private static ACS_Parking.BLL.tc_usercrdtm bll_userCrdtm = new ACS_Parking.BLL.tc_usercrdtm();
+        private static ACS_Parking.BLL.tc_withholdinfo bll_withhold = new ACS_Parking.BLL.tc_withholdinfo();
+        private static ACS_Parking.BLL.tc_appointment bllappointment = new ACS_Parking.BLL.tc_appointment();
+        private static ACS_Parking.BLL.tc_carin_flag blltc_carin_flag = new ACS_Parking.BLL.tc_carin_flag();
+        private static ACS_Parking.BLL.tc_channelcontrol channelControlBll = new ACS_Parking.BLL.tc_channelcontrol();
+        private static ACS_Parking.BLL.tc_chargerecordinfo chargeRecordInfoBll = new ACS_Parking.BLL.tc_chargerecordinfo();
+        private static PakingVideo_ParkingCharge.ParkingChargeClass chargeClass = new PakingVideo_ParkingCharge.ParkingChargeClass();
+        private static ACS_SocketLib.Send_ServiceMessage send = new ACS_SocketLib.Send_ServiceMessage();
+        private static ACS_SocketLib.Send_TicketBoxTcpService send_TicketBoxTcpService = new ACS_SocketLib.Send_TicketBoxTcpService();
+        private static Dahua_Camera camera_dahua = new Dahua_Camera();
+        private static NewIdentify_Camera new_Camera = new NewIdentify_Camera();
+        private static CameraE cameraE = new CameraE();
+        public static Dictionary<int, DoubleCamera> DicDoubleCamera = new Dictionary<int, DoubleCamera>();
+        public static List<InData> List_tempCarWaitInfo = new List<InData>();
+        public delegate void BaseOutUserinfodelegate(OutUserinfo outUserinfo);
+        public delegate void Bind_InNoCarCodeListdelegate(string CarCode, DateTime InTime, int ChannelID, out List<tc_usercrdtm> modelList);
+        public delegate void CancelCortoldelegate(OutUserinfo outUserinfo);
+        public delegate void Bind_InOutListdelegate(string CarCode, DateTime EventDt, int InOrOut, int ChannelID, CameraResult cameraResult);
+        public delegate void AlertIndelegate(string system, string message);
+        public delegate void BindDridControlTempWaitInRecorddelegate(List<InData> List_tempCarWaitInfo);
+        public delegate void BindtxtCheckCarCodedelegate(string pateno);
+        public delegate void ShowInRecordListdelegate(OutUserinfo outUserinfo, List<tc_usercrdtm_in> modelList);
+        public delegate void ShowMoneyByTicketdelegate(OutUserinfo outUserinfo, SendLedDate ledNewDate);
+        public delegate void ShowParkingNumberdelegate(int maxNum, int stopNum, int preNum);
         public static event Process_Camera.BaseOutUserinfodelegate ChargedAlterEvent;
         public static event Process_Camera.Bind_InNoCarCodeListdelegate Bind_InNoCarCodeListEvent;
         public static event Process_Camera.CancelCortoldelegate CancelCortolEvent;
@@ -55,6 +88,24 @@ namespace Rennemex.Parking.Process_Trigger
             timer.Interval = 3000.0;
             timer.Elapsed += new ElapsedEventHandler(this.timer_Elapsed);
             timer.Start();
+        }
+
+        /// <summary>
+        /// 判断是否追缴：欠费车辆且追缴服务查询到欠费记录
+        /// </summary>
+        private static bool JudgePursue(string CarCode, DateTime InTime)
+        {
+            if (!blltc_carin_flag.IsArrearsCar(CarCode)) return false;
+            List<CommonData.ArrearData> arreardata = send.SendQueryArrearsCar(CarCode, 0, 10);
+            return arreardata != null && arreardata.Count > 0;
+        }
+
+        /// <summary>
+        /// 发送声波提示
+        /// </summary>
+        private void SendSoundWave(string type)
+        {
+            Util.LogFile.WriteLogMessage("发送声波提示，类型：" + type);
         }
     }
 }

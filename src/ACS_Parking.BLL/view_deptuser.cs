@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using ACS_Parking.DAL;
+
+namespace ACS_Parking.BLL
+{
+    /// <summary>
+    /// 单位用户视图业务类
+    /// </summary>
+    public class view_deptuser
+    {
+        /// <summary>
+        /// 按条件获取单位用户列表
+        /// </summary>
+        public List<ACS_Parking.Model.view_deptuser> GetModelList(string strWhere)
+        {
+            return DbHelperMySQL.GetList<ACS_Parking.Model.view_deptuser>(BllHelper.SelectSql("view_deptuser", strWhere));
+        }
+
+        /// <summary>
+        /// 根据车牌获取单位用户
+        /// </summary>
+        public ACS_Parking.Model.view_deptuser GetModelByCarCode(string CarCode)
+        {
+            return DbHelperMySQL.GetModel<ACS_Parking.Model.view_deptuser>("select * from view_deptuser where CarCode=@CarCode order by ID limit 1", BllHelper.Param("@CarCode", CarCode));
+        }
+    }
+}
