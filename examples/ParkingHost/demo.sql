@@ -9,10 +9,10 @@ INSERT INTO tc_recognitioncamera (CameraID, CameraName, CameraIP, CameraBrandTyp
 INSERT INTO tc_channel (ChannelID, ChannelName, ChannelType, InOrOut, ParkingLotID, ChargeRuleID, CameraID, IsRepeatInOut) VALUES
  (1, '入口', 0, 0, 1, 1, 1, 0),
  (2, '出口', 0, 1, 1, 1, 2, 0);
-INSERT INTO tc_ledinfo (LedName, LedIp, Port, LedNo, LedType, ChannelID, ParkingLotID) VALUES
- ('入口车牌屏', '127.0.0.21', 5005, 1, 2, 1, 1),
- ('出口计费屏', '127.0.0.22', 5005, 1, 2, 2, 1),
- ('余位屏', '127.0.0.23', 5005, 1, 1, 0, 1);
+INSERT INTO tc_ledinfo (LedName, LedIp, Port, LedNo, LedType, ChannelID, ParkingLotID, ExtendJson) VALUES
+ ('入口屏', '127.0.0.21', 5005, 1, 5, 1, 1, NULL),
+ ('出口计费屏', '127.0.0.22', 5005, 1, 3, 2, 1, '{"UseCarCodeLed":1}'),
+ ('余位屏', '127.0.0.23', 5005, 1, 1, 0, 1, NULL);
 INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate, Balance) VALUES
  ('00000001', '张三', '京A12345', 3001, '2026-01-01', '2027-12-31', 100.00);
 INSERT INTO pb_sysparam (ID, ParamName, IntParam) VALUES (35, '无牌车进场是否更新余位', 1);

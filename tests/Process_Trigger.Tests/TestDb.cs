@@ -44,6 +44,7 @@ namespace Process_Trigger.Tests
             foreach (string stmt in Regex.Split(sql, @";\s*\n"))
                 if (Regex.Replace(stmt, @"(?m)^\s*--.*$", "").Trim().Length > 0) DbHelperMySQL.ExecuteSql(stmt);
             TableDataCache.LoadAll();
+            ModelInfo.CameraResultTimeInterval = 0;
             Process_Camera.List_tempCarWaitInfo.Clear();
             if (Core == null) Core = new Process_Camera(true);
             Core.Load_UpSelectCamera(TableDataCache.AllModelCameraList);

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using ACS_Parking.Commons;
+using ACS_Parking.Commons.VideoRecognition;
+using ACS_Parking.Model;
+using Rennemex.Parking.Process_Trigger;
+using Xunit;
+
+namespace Process_Trigger.Tests
+{
+    /// <summary>
+    /// 入场：临时车放行、长期车有效/过期、黑名单、车位已满
+    /// </summary>
+    public class EntryTests
+    {
+        static int InCount(string carCode)
+        {
+            return Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='" + carCode + "'"));
+        }
+
+        [Fact]
+        public void 临时车入场_场内记录开闸屏显与事件()
+        {
+            Process_Camera core = TestDb.Reset();
+            List<string> events = new List<string>();
+            Process_Camera.Bind_InOutListdelegate bind = (c, t, io, ch, r) => events.Add("bind " + c);
+            Action<ACS_Parking.Commons.CommonData.TriggerCarCodeInData> carIn = d => events.Add("in " + d.carCode);
+            Process_Camera.Bind_InOutListEvent += bind;
+            Process_Camera.CarInEvent += carIn;
+            long mark = TestDb.LogMark();
+
+            CameraHelp.Recognize("127.0.0.11", "京B20001");
+
+            Assert.True(TestDb.Wait(() => InCount("京B20001") == 1));
+            Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B20001' and ChannelID=1 and ParkingLotID=1 and ChargeRuleID=1 and GUID<>''")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：1(127.0.0.11)，通道：1，车牌：京B20001")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.21")));
+            Assert.True(TestDb.Wait(() => events.Contains("bind 京B20001") && events.Contains("in 京B20001")));
+            Process_Camera.Bind_InOutListEvent -= bind;
+            Process_Camera.CarInEvent -= carIn;
+        }
+
+        [Fact]
+        public void 长期车有效期_剩余天数与过期拦截()
+        {
+            TestDb.Reset("INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate) VALUES ('00000002', '李四', '京A00002', 3001, '2020-01-01', '2021-01-01')");
+            tc_userinfo valid = new ACS_Parking.BLL.tc_userinfo().GetModelByCarCode("京A12345");
+            tc_userinfo expired = new ACS_Parking.BLL.tc_userinfo().GetModelByCarCode("京A00002");
+            Assert.Equal((valid.EndDate.Date - DateTime.Now.Date).Days, ValidationGateClass.GetLongUserInfor(valid, null));
+            Assert.Equal(-1, ValidationGateClass.GetLongUserInfor(expired, null));
+
+            InData data = new InData("京A00002", "", DateTime.Now, new CameraResult { pateno = "京A00002" }, TableDataCache.AllModelCameraList[0], "g");
+            Assert.True(data.IsLongUser);
+            Assert.True(data.IsValidity);
+            long mark = TestDb.LogMark();
+            CameraHelp.Recognize("127.0.0.11", "京A00002");
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("超过有效期，不允许进场")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains(ConfigInfo.LongUserExpiredAlter)));
+            Assert.Equal(0, InCount("京A00002"));
+
+            CameraHelp.Recognize("127.0.0.11", "京A12345");
+            Assert.True(TestDb.Wait(() => InCount("京A12345") == 1));
+        }
+
+        [Fact]
+        public void 黑名单车辆_拦截并记录()
+        {
+            TestDb.Reset("INSERT INTO tc_usercarcodeblackinfo (CarCode, Remark, isDelete) VALUES ('京B66666', '逃费', 0)");
+            List<string> alerts = new List<string>();
+            Process_Camera.AlertIndelegate alert = (s, m) => alerts.Add(m);
+            Process_Camera.AlertInEvent += alert;
+
+            CameraHelp.Recognize("127.0.0.11", "京B66666");
+
+            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercarcodeblackrecords where CarCode='京B66666' and ChannelID=1")) == 1));
+            Assert.Contains(ConfigInfo.BlackCarcodeAlter + ",逃费", alerts);
+            Assert.Equal(0, InCount("京B66666"));
+            Process_Camera.AlertInEvent -= alert;
+        }
+
+        [Fact]
+        public void 车位已满_临时车进入待放行列表()
+        {
+            TestDb.Reset("UPDATE tc_parkinglotinfo SET StopCw=100, PrepCw=0");
+            int waiting = -1;
+            Process_Camera.BindDridControlTempWaitInRecorddelegate wait = l => waiting = l.Count;
+            Process_Camera.BindDridControlTempWaitInRecordEvent += wait;
+            long mark = TestDb.LogMark();
+
+            CameraHelp.Recognize("127.0.0.11", "京B30003");
+
+            Assert.True(TestDb.Wait(() => waiting == 1));
+            InData held = Process_Camera.List_tempCarWaitInfo[0];
+            Assert.Equal("京B30003", held.NewCarCode);
+            Assert.NotEmpty(held.imgStream);
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.23")));
+            Assert.Equal(0, InCount("京B30003"));
+            Process_Camera.BindDridControlTempWaitInRecordEvent -= wait;
+        }
+    }
+}
