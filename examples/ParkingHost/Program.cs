@@ -55,7 +55,7 @@ namespace ParkingHost
             {
                 case "cam": CameraHelp.Recognize(a[1], a[2]); break;
                 case "hand": CameraHelp.HandControl(a[1]); break;
-                case "charge": core.Sure_Charge(lastOut); break;
+                case "charge": if (lastOut != null) core.Sure_Charge(lastOut); break;
                 case "etc": Console.WriteLine("ETC_Charge => " + core.ETC_Charge(lastOut, 0)); break;
                 case "gate":
                     OperateGateData gate = new OperateGateData { channelID = int.Parse(a[1]), openType = a[2] == "open" ? OpenGateType.Remote : OpenGateType.Close, reason = a.Length > 3 ? a[3] : "", operatorID = OperatorInfo.Model_operator.OperatorID };

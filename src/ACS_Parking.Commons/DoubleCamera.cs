@@ -78,7 +78,14 @@ namespace ACS_Parking.Commons
             channel = TableDataCache.AllChannelList.Find(b => b.ChannelID == channelID);
             if (channel == null)
             {
-                channel = new ACS_Parking.BLL.tc_channel().GetModel(channelID);
+                try
+                {
+                    channel = new ACS_Parking.BLL.tc_channel().GetModel(channelID);
+                }
+                catch (Exception ex)
+                {
+                    LogFile.WriteErrorLogMessage("双相机初始化：查询通道信息异常，通道id" + channelID + "，" + ex.Message);
+                }
             }
             if (channel == null)
             {

@@ -22,7 +22,7 @@ namespace Process_Trigger.Tests
 
             Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B10001' and ChannelID=1")) == 1));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：1(127.0.0.11)")));
-            Assert.Contains("存储触发记录", TestDb.LogSince(mark));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("存储触发记录")));
             Assert.True(TestDb.Wait(() => parkingShown == 99, 8000));
             Process_Camera.ShowParkingNumberEvent -= show;
         }
