@@ -10,27 +10,11 @@ namespace ACS_Parking.BLL
     public class tc_cartriggerrecords
     {
         /// <summary>
-        /// 按条件获取触发记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_cartriggerrecords> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_cartriggerrecords>(BllHelper.SelectSql("tc_cartriggerrecords", strWhere));
-        }
-
-        /// <summary>
         /// 根据编号获取触发记录
         /// </summary>
         public ACS_Parking.Model.tc_cartriggerrecords GetModel(int Id)
         {
             return DbHelperMySQL.GetModel<ACS_Parking.Model.tc_cartriggerrecords>("select * from tc_cartriggerrecords where Id=@Id", BllHelper.Param("@Id", Id));
-        }
-
-        /// <summary>
-        /// 新增触发记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_cartriggerrecords model)
-        {
-            return DbHelperMySQL.Add(model, "tc_cartriggerrecords", "Id");
         }
 
         /// <summary>

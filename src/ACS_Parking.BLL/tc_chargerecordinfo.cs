@@ -18,14 +18,6 @@ namespace ACS_Parking.BLL
         }
 
         /// <summary>
-        /// 新增收费记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_chargerecordinfo model)
-        {
-            return DbHelperMySQL.Add(model, "tc_chargerecordinfo", "RecordID");
-        }
-
-        /// <summary>
         /// 修改收费记录
         /// </summary>
         public bool Update(ACS_Parking.Model.tc_chargerecordinfo model)

@@ -10,27 +10,11 @@ namespace ACS_Parking.BLL
     public class tc_out_all
     {
         /// <summary>
-        /// 按条件获取出场记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_out_all> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_out_all>(BllHelper.SelectSql("tc_out_all", strWhere));
-        }
-
-        /// <summary>
         /// 按条件获取最近一条出场记录
         /// </summary>
         public ACS_Parking.Model.tc_out_all GetModelByWhere(string strWhere)
         {
             return DbHelperMySQL.GetModel<ACS_Parking.Model.tc_out_all>(BllHelper.SelectSql("tc_out_all", strWhere) + " order by RecordID desc limit 1");
-        }
-
-        /// <summary>
-        /// 新增出场记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_out_all model)
-        {
-            return DbHelperMySQL.Add(model, "tc_out_all", "RecordID");
         }
 
         /// <summary>

@@ -10,22 +10,6 @@ namespace ACS_Parking.BLL
     public class tc_usercrdtm
     {
         /// <summary>
-        /// 按条件获取进出记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_usercrdtm> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_usercrdtm>(BllHelper.SelectSql("tc_usercrdtm", strWhere));
-        }
-
-        /// <summary>
-        /// 新增进出记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_usercrdtm model)
-        {
-            return DbHelperMySQL.Add(model, "tc_usercrdtm", "RecordID");
-        }
-
-        /// <summary>
         /// 修改进出记录
         /// </summary>
         public bool Update(ACS_Parking.Model.tc_usercrdtm model)

@@ -10,22 +10,6 @@ namespace ACS_Parking.BLL
     public class tc_usercrdtm_in
     {
         /// <summary>
-        /// 按条件获取场内记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_usercrdtm_in> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_usercrdtm_in>(BllHelper.SelectSql("tc_usercrdtm_in", strWhere));
-        }
-
-        /// <summary>
-        /// 新增场内记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_usercrdtm_in model)
-        {
-            return DbHelperMySQL.Add(model, "tc_usercrdtm_in", "RecordID");
-        }
-
-        /// <summary>
         /// 修改场内记录
         /// </summary>
         public bool Update(ACS_Parking.Model.tc_usercrdtm_in model)

@@ -10,22 +10,6 @@ namespace ACS_Parking.BLL
     public class tc_usercrdtm_in_auxiliary
     {
         /// <summary>
-        /// 按条件获取内场场内记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_usercrdtm_in_auxiliary> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_usercrdtm_in_auxiliary>(BllHelper.SelectSql("tc_usercrdtm_in_auxiliary", strWhere));
-        }
-
-        /// <summary>
-        /// 新增内场场内记录，返回编号
-        /// </summary>
-        public int Add(ACS_Parking.Model.tc_usercrdtm_in_auxiliary model)
-        {
-            return DbHelperMySQL.Add(model, "tc_usercrdtm_in_auxiliary", "RrecordID");
-        }
-
-        /// <summary>
         /// 根据车牌获取最近一条内场场内记录
         /// </summary>
         public ACS_Parking.Model.tc_usercrdtm_in_auxiliary GetModelByCarCode(string CarCode)

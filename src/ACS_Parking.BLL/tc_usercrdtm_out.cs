@@ -10,14 +10,6 @@ namespace ACS_Parking.BLL
     public class tc_usercrdtm_out
     {
         /// <summary>
-        /// 按条件获取出场异常记录列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_usercrdtm_out> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_usercrdtm_out>(BllHelper.SelectSql("tc_usercrdtm_out", strWhere));
-        }
-
-        /// <summary>
         /// 添加出场异常记录
         /// </summary>
         public bool Add(int ChannelID, string CarCode, string ImagePath, int ChargeRuleID, DateTime InTime, DateTime OutTime, decimal PaidAmount, int OperatorID)

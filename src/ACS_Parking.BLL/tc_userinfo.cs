@@ -10,22 +10,6 @@ namespace ACS_Parking.BLL
     public class tc_userinfo
     {
         /// <summary>
-        /// 按条件获取长期用户列表
-        /// </summary>
-        public List<ACS_Parking.Model.tc_userinfo> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.tc_userinfo>(BllHelper.SelectSql("tc_userinfo", strWhere));
-        }
-
-        /// <summary>
-        /// 修改长期用户（如储值余额）
-        /// </summary>
-        public bool Update(ACS_Parking.Model.tc_userinfo model)
-        {
-            return DbHelperMySQL.Update(model, "tc_userinfo", "RecordID");
-        }
-
-        /// <summary>
         /// 根据卡号获取长期用户
         /// </summary>
         public ACS_Parking.Model.tc_userinfo GetModelBySerial(string Serial)

@@ -10,14 +10,6 @@ namespace ACS_Parking.BLL
     public class view_deptuser
     {
         /// <summary>
-        /// 按条件获取单位用户列表
-        /// </summary>
-        public List<ACS_Parking.Model.view_deptuser> GetModelList(string strWhere)
-        {
-            return DbHelperMySQL.GetList<ACS_Parking.Model.view_deptuser>(BllHelper.SelectSql("view_deptuser", strWhere));
-        }
-
-        /// <summary>
         /// 根据车牌获取单位用户
         /// </summary>
         public ACS_Parking.Model.view_deptuser GetModelByCarCode(string CarCode)

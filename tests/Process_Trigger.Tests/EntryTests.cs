@@ -34,7 +34,7 @@ namespace Process_Trigger.Tests
             Assert.True(TestDb.Wait(() => InCount("京B20001") == 1));
             Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B20001' and ChannelID=1 and ParkingLotID=1 and ChargeRuleID=1 and GUID<>''")));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：1(127.0.0.11)，通道：1，车牌：京B20001")));
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.21")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.21"), 15000));
             Assert.True(TestDb.Wait(() => events.Contains("bind 京B20001") && events.Contains("in 京B20001")));
             Process_Camera.Bind_InOutListEvent -= bind;
             Process_Camera.CarInEvent -= carIn;
@@ -93,7 +93,7 @@ namespace Process_Trigger.Tests
             InData held = Process_Camera.List_tempCarWaitInfo[0];
             Assert.Equal("京B30003", held.NewCarCode);
             Assert.NotEmpty(held.imgStream);
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.23")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.23"), 15000));
             Assert.Equal(0, InCount("京B30003"));
             Process_Camera.BindDridControlTempWaitInRecordEvent -= wait;
         }

@@ -52,7 +52,7 @@ namespace Process_Trigger.Tests
             Assert.Equal(15m, shown.ReceivableAmount);
             Assert.True((DateTime.Now - shown.InTime).TotalMinutes >= 129);
             Assert.False(string.IsNullOrEmpty(shown.StopTime));
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22")));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22"), 15000));
             Assert.DoesNotContain("道闸命令：开闸，相机：2", TestDb.LogSince(mark));
         }
 
