@@ -56,7 +56,11 @@ namespace ParkingHost
                 case "cam": CameraHelp.Recognize(a[1], a[2]); break;
                 case "hand": CameraHelp.HandControl(a[1]); break;
                 case "charge": if (lastOut != null) core.Sure_Charge(lastOut); break;
-                case "etc": Console.WriteLine("ETC_Charge => " + core.ETC_Charge(lastOut, 0)); break;
+                case "etc":
+                    bool paid = lastOut != null && core.ETC_Charge(lastOut, 0);
+                    Console.WriteLine("ETC_Charge => " + paid);
+                    if (paid) core.Sure_Charge(lastOut);
+                    break;
                 case "gate":
                     OperateGateData gate = new OperateGateData { channelID = int.Parse(a[1]), openType = a[2] == "open" ? OpenGateType.Remote : OpenGateType.Close, reason = a.Length > 3 ? a[3] : "", operatorID = OperatorInfo.Model_operator.OperatorID };
                     Console.WriteLine("OperateGate => " + core.OperateGate(gate) + " " + gate.error_message);

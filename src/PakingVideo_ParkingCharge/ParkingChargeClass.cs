@@ -377,7 +377,8 @@ namespace PakingVideo_ParkingCharge
         /// </summary>
         private static bool IsValidLongUser(ACS_Parking.Model.tc_usercrdtm_in model_UserCrdtmIn)
         {
-            if (string.IsNullOrEmpty(model_UserCrdtmIn.CarCode))
+            //临时车规则（编号小于1000）按规则计费
+            if (string.IsNullOrEmpty(model_UserCrdtmIn.CarCode) || model_UserCrdtmIn.ChargeRuleID < 1000)
                 return false;
             ValidationGateClass gateClass = new ValidationGateClass();
             ACS_Parking.Model.tc_userinfo user = new ACS_Parking.BLL.tc_userinfo().GetModelByCarCode(model_UserCrdtmIn.CarCode);

@@ -39,8 +39,8 @@ namespace Process_Trigger.Tests
         {
             Process_Camera core = TestDb.Reset();
             long mark = TestDb.LogMark();
-            core.ShowLed(new LedInfoData { channelID = 2, carCode = "京B12121", chargeMoney = 8m, inTime = DateTime.Now, currentTime = DateTime.Now, stopTime = "1小时" });
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22:5005 显示: B12121"), 15000));
+            core.ShowLed(new LedInfoData { channelID = 1, carCode = "京B12121", chargeMoney = 8m, inTime = DateTime.Now, currentTime = DateTime.Now, stopTime = "1小时" });
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.21:5005 显示: 第1行:京B12121 第2行:请缴费8元"), 15000));
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Process_Trigger.Tests
         /// </summary>
         public static Process_Camera Reset(string extraSql = "")
         {
+            ThreadPool.SetMinThreads(64, 64);
             CultureInfo zh = new CultureInfo("zh-CN");
             CultureInfo.DefaultThreadCurrentCulture = zh;
             Thread.CurrentThread.CurrentCulture = zh;
