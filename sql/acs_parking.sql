@@ -426,6 +426,20 @@ CREATE TABLE `tc_etcpay` (
   PRIMARY KEY (`ID`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COMMENT='ETC支付记录';
 
+DROP TABLE IF EXISTS `tc_uploadshdata`;
+CREATE TABLE `tc_uploadshdata` (
+  `RecordID` int NOT NULL AUTO_INCREMENT COMMENT '消息编号',
+  `FunctionNo` int NOT NULL DEFAULT 0 COMMENT '功能号：101临时车，51免费车',
+  `Serial` varchar(100) NULL COMMENT '卡号',
+  `CarCode` varchar(100) NULL COMMENT '车牌号',
+  `InTime` datetime NULL COMMENT '进场时间',
+  `OutTime` datetime NULL COMMENT '出场时间',
+  `InOrOut` int NOT NULL DEFAULT 0 COMMENT '0进场，1出场',
+  `InOutRecordID` int NOT NULL DEFAULT 0 COMMENT '通行记录编号',
+  `UploadState` int NOT NULL DEFAULT 0 COMMENT '上传状态：0未上传',
+  PRIMARY KEY (`RecordID`)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COMMENT='上海平台直传数据';
+
 DROP TABLE IF EXISTS `tc_usercarcodeblackinfo`;
 CREATE TABLE `tc_usercarcodeblackinfo` (
   `RecordID` int NOT NULL AUTO_INCREMENT COMMENT '编号',

@@ -90,13 +90,21 @@ namespace ParkingHost
                     core.ProcessAppChargeSuccess(a[1], DateTime.Parse(a[2].Replace('T', ' ')), DateTime.Parse(a[3].Replace('T', ' ')));
                     break;
                 case "spaces": Process_Camera.Get_ParkingNumber(); break;
+                case "set":
+                    System.Reflection.FieldInfo field = typeof(ConfigInfo).GetField(a[1]);
+                    field.SetValue(null, Convert.ChangeType(a[2], field.FieldType));
+                    Console.WriteLine("ConfigInfo." + a[1] + " = " + field.GetValue(null));
+                    break;
+                case "arrears":
+                    ACS_SocketLib.Send_ServiceMessage.ArrearsCars[a[1]] = new List<ArrearData> { new ArrearData { carCode = a[1], inTime = DateTime.Now.AddDays(-1), outTime = DateTime.Now.AddDays(-1).AddHours(1), arrearsAmount = decimal.Parse(a[2]) } };
+                    break;
                 default: Console.WriteLine("未知命令"); break;
             }
         }
 
         static void Subscribe()
         {
-            Process_Camera.ShowOutUserinfoEvent += o => { lastOut = o; Console.WriteLine("[出场信息] " + o.NewCarCode + " 进场" + o.InTime + " 停车" + o.StopTime + " 应收" + o.ReceivableAmount); };
+            Process_Camera.ShowOutUserinfoEvent += o => { lastOut = o; Console.WriteLine("[出场信息] " + o.NewCarCode + " 进场" + o.InTime + " 停车" + o.StopTime + " 应收" + o.ReceivableAmount + (o.IsNeedPursue ? " 追缴" + o.lstArrearData.Count + "笔" : "")); };
             Process_Camera.ChargedAlterEvent += o => Console.WriteLine("[已收费] " + o.NewCarCode + " 实收" + o.PaidAmount);
             Process_Camera.Bind_InOutListEvent += (c, t, io, ch, r) => Console.WriteLine("[进出记录] " + c + " " + t + (io == 0 ? " 进场" : " 出场") + " 通道" + ch);
             Process_Camera.Bind_InNoCarCodeListEvent += (string c, DateTime t, int ch, out List<tc_usercrdtm> l) => { l = null; Console.WriteLine("[无牌车进场] 通道" + ch); };
