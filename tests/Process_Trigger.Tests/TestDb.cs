@@ -47,11 +47,8 @@ namespace Process_Trigger.Tests
             TableDataCache.LoadAll();
             ModelInfo.CameraResultTimeInterval = 0;
             Process_Camera.List_tempCarWaitInfo.Clear();
-            if (Core == null)
-            {
-                Core = new Process_Camera(true);
-                Core.Load_UpSelectCamera(TableDataCache.AllModelCameraList);
-            }
+            if (Core == null) Core = new Process_Camera(true);
+            Core.Load_UpSelectCamera(TableDataCache.AllModelCameraList);
             return Core;
         }
 

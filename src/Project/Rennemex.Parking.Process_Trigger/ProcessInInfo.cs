@@ -70,6 +70,7 @@ namespace Rennemex.Parking.Process_Trigger
             //注册识别结果事件
             AbstractCamera.TransferFinished -= new AbstractCamera.TransferFinishedHandler(Dahua_TransferFinished);
             AbstractCamera.TransferFinished += new AbstractCamera.TransferFinishedHandler(Dahua_TransferFinished);
+            AbstractCamera.HandControlFinished -= new AbstractCamera.HandControlHandler(ProcessHandControlFinished);
             AbstractCamera.HandControlFinished += new AbstractCamera.HandControlHandler(ProcessHandControlFinished);
             //启动抓图线程
             if (ModelInfo.AutoSnapShot)
