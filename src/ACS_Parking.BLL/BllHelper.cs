@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using MySqlConnector;
 
 namespace ACS_Parking.BLL
@@ -21,7 +22,30 @@ namespace ACS_Parking.BLL
         /// </summary>
         public static MySqlParameter TimeParam(string name, DateTime value)
         {
-            return new MySqlParameter(name, new DateTime(value.Ticks - value.Ticks % TimeSpan.TicksPerSecond, value.Kind));
+            return new MySqlParameter(name, TrimToSecond(value));
+        }
+
+        /// <summary>
+        /// 时间截到秒（数据库时间精确到秒）
+        /// </summary>
+        public static DateTime TrimToSecond(DateTime value)
+        {
+            return new DateTime(value.Ticks - value.Ticks % TimeSpan.TicksPerSecond, value.Kind);
+        }
+
+        /// <summary>
+        /// 生成 in (...) 的参数列表
+        /// </summary>
+        public static string InList(string prefix, IList<string> values, List<MySqlParameter> parameters)
+        {
+            List<string> names = new List<string>();
+            for (int i = 0; i < values.Count; i++)
+            {
+                string name = "@" + prefix + i;
+                names.Add(name);
+                parameters.Add(Param(name, values[i]));
+            }
+            return string.Join(",", names);
         }
 
         /// <summary>

@@ -236,8 +236,8 @@ namespace PakingVideo_ParkingCharge
                 {
                     Serial = serial ?? "",
                     NewCarCode = carCode ?? "",
-                    InTime = TruncateSecond(inTime),
-                    ChargeDate = TruncateSecond(chargeDate),
+                    InTime = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
+                    ChargeDate = ACS_Parking.BLL.BllHelper.TrimToSecond(chargeDate),
                     ChargeRuleID = chargeRuleID,
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
@@ -296,8 +296,8 @@ namespace PakingVideo_ParkingCharge
                 {
                     Serial = serial ?? "",
                     NewCarCode = carCode ?? "",
-                    InTime = TruncateSecond(inTime),
-                    ChargeDate = TruncateSecond(chargeDate),
+                    InTime = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
+                    ChargeDate = ACS_Parking.BLL.BllHelper.TrimToSecond(chargeDate),
                     ChargeRuleID = chargeRuleID,
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
@@ -363,7 +363,7 @@ namespace PakingVideo_ParkingCharge
         /// </summary>
         private static List<ACS_Parking.Model.tc_chargerecordinfo> GetStayChargeRecords(string carCode, DateTime inTime, DateTime outTime)
         {
-            DateTime t = TruncateSecond(inTime);
+            DateTime t = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime);
             return DbHelperMySQL.GetList<ACS_Parking.Model.tc_chargerecordinfo>(
                 "select * from tc_chargerecordinfo where NewCarCode=@NewCarCode and InTime>=@InTimeFrom and InTime<@InTimeTo and ChargeDate<=@OutTime order by ChargeDate",
                 new MySqlParameter("@NewCarCode", carCode ?? ""),
@@ -388,11 +388,6 @@ namespace PakingVideo_ParkingCharge
             if (deptUser != null)
                 return deptUser.ChargeRuleId == model_UserCrdtmIn.ChargeRuleID && !gateClass.EachIssue_IsValidity(deptUser);
             return false;
-        }
-
-        private static DateTime TruncateSecond(DateTime time)
-        {
-            return new DateTime(time.Ticks - time.Ticks % TimeSpan.TicksPerSecond, time.Kind);
         }
 
         #endregion

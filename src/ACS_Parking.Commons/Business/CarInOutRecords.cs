@@ -41,7 +41,7 @@ namespace ACS_Parking.Commons
                     CarCode2 = carCode2 ?? string.Empty,
                     Serial = serial ?? string.Empty,
                     UserName = userName ?? string.Empty,
-                    Crdtm = SqlParam.TrimToSecond(inTime),
+                    Crdtm = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
                     ChargeRuleID = chargeRuleID,
@@ -117,7 +117,7 @@ namespace ACS_Parking.Commons
                     CarCode = carCode,
                     CarCode2 = carCode2 ?? string.Empty,
                     Serial = serial ?? string.Empty,
-                    Crdtm = SqlParam.TrimToSecond(crdtm),
+                    Crdtm = ACS_Parking.BLL.BllHelper.TrimToSecond(crdtm),
                     InOrOut = inOrOut,
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
@@ -149,7 +149,7 @@ namespace ACS_Parking.Commons
         {
             try
             {
-                outTime = SqlParam.TrimToSecond(outTime);
+                outTime = ACS_Parking.BLL.BllHelper.TrimToSecond(outTime);
                 tc_out_all model = new tc_out_all
                 {
                     CarCode = carCode,
@@ -168,7 +168,7 @@ namespace ACS_Parking.Commons
                 if (!string.IsNullOrEmpty(guid))
                 {
                     tc_usercrdtm_in model_in = DbHelperMySQL.GetModel<tc_usercrdtm_in>(
-                        "select * from tc_usercrdtm_in where GUID=@GUID order by RecordID desc limit 1", SqlParam.Param("@GUID", guid));
+                        "select * from tc_usercrdtm_in where GUID=@GUID order by RecordID desc limit 1", ACS_Parking.BLL.BllHelper.Param("@GUID", guid));
                     if (model_in != null)
                     {
                         model.InTime = model_in.Crdtm;
@@ -178,7 +178,7 @@ namespace ACS_Parking.Commons
                     else
                     {
                         tc_usercrdtm crdtm_in = DbHelperMySQL.GetModel<tc_usercrdtm>(
-                            "select * from tc_usercrdtm where GUID=@GUID and InOrOut=0 order by RecordID limit 1", SqlParam.Param("@GUID", guid));
+                            "select * from tc_usercrdtm where GUID=@GUID and InOrOut=0 order by RecordID limit 1", ACS_Parking.BLL.BllHelper.Param("@GUID", guid));
                         if (crdtm_in != null)
                         {
                             model.InTime = crdtm_in.Crdtm;
@@ -193,7 +193,7 @@ namespace ACS_Parking.Commons
                 {
                     List<tc_chargerecordinfo> charges = DbHelperMySQL.GetList<tc_chargerecordinfo>(
                         "select * from tc_chargerecordinfo where NewCarCode=@CarCode and InTime=@InTime order by ChargeDate, RecordID",
-                        SqlParam.Param("@CarCode", carCode), SqlParam.TimeParam("@InTime", model.InTime));
+                        ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode), ACS_Parking.BLL.BllHelper.TimeParam("@InTime", model.InTime));
                     foreach (tc_chargerecordinfo item in charges)
                     {
                         model.ReceivableAmount += item.ReceivableAmount;
@@ -235,9 +235,9 @@ namespace ACS_Parking.Commons
                 object obj = DbHelperMySQL.GetSingle(
                     "insert into tc_uploadshdata (FunctionNo, Serial, CarCode, InTime, OutTime, InOrOut, InOutRecordID, UploadState) "
                     + "values (@FunctionNo, @Serial, @CarCode, @InTime, @OutTime, @InOrOut, @InOutRecordID, @UploadState); select last_insert_id();",
-                    SqlParam.Param("@FunctionNo", functionNo), SqlParam.Param("@Serial", serial ?? string.Empty), SqlParam.Param("@CarCode", carCode),
-                    SqlParam.TimeParam("@InTime", inTime), SqlParam.TimeParam("@OutTime", outTime), SqlParam.Param("@InOrOut", Convert.ToInt32(inOrOut)),
-                    SqlParam.Param("@InOutRecordID", inOutRecordID), SqlParam.Param("@UploadState", uploadState));
+                    ACS_Parking.BLL.BllHelper.Param("@FunctionNo", functionNo), ACS_Parking.BLL.BllHelper.Param("@Serial", serial ?? string.Empty), ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode),
+                    ACS_Parking.BLL.BllHelper.TimeParam("@InTime", inTime), ACS_Parking.BLL.BllHelper.TimeParam("@OutTime", outTime), ACS_Parking.BLL.BllHelper.Param("@InOrOut", Convert.ToInt32(inOrOut)),
+                    ACS_Parking.BLL.BllHelper.Param("@InOutRecordID", inOutRecordID), ACS_Parking.BLL.BllHelper.Param("@UploadState", uploadState));
                 int messageID = obj == null ? 0 : Convert.ToInt32(obj);
                 LogFile.WriteLogMessage(carCode + "保存上海直传数据，消息编号：" + messageID + "，功能号：" + functionNo + "，通行记录：" + inOutRecordID);
                 return messageID;
@@ -288,7 +288,7 @@ namespace ACS_Parking.Commons
                     ParkingLotID = parkingLotID,
                     CarCode = carCode,
                     CarCode2 = carCode2 ?? string.Empty,
-                    Crdtm = SqlParam.TrimToSecond(crdtm),
+                    Crdtm = ACS_Parking.BLL.BllHelper.TrimToSecond(crdtm),
                     InOrOut = inOrOut,
                     ImagePath = imagePath ?? string.Empty,
                     Serial = serial ?? string.Empty
@@ -314,7 +314,7 @@ namespace ACS_Parking.Commons
                 {
                     CarCode = carCode,
                     CarCode2 = carCode2 ?? string.Empty,
-                    Crdtm = SqlParam.TrimToSecond(inTime),
+                    Crdtm = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
                     ChargeRuleID = chargeRuleID,
@@ -382,7 +382,7 @@ namespace ACS_Parking.Commons
 
                 string table = model.ParentId == 0 ? "tc_usercrdtm_in" : "tc_usercrdtm_in_auxiliary";
                 object count = DbHelperMySQL.GetSingle("select count(*) from " + table + " where ParkingLotID=@ParkingLotID",
-                    SqlParam.Param("@ParkingLotID", parkingLotID));
+                    ACS_Parking.BLL.BllHelper.Param("@ParkingLotID", parkingLotID));
                 int stopCw = (count == null ? 0 : Convert.ToInt32(count)) + (inOrOut == 0 ? 1 : -1);
                 return UpdateParkingNumber(model, Math.Max(0, stopCw), channelID, ref preCount);
             }
@@ -400,7 +400,7 @@ namespace ACS_Parking.Commons
         {
             int prepCw = Math.Max(0, model.CountCw - stopCw);
             DbHelperMySQL.ExecuteSql("update tc_parkinglotinfo set StopCw=@StopCw, PrepCw=@PrepCw where RecordId=@RecordId",
-                SqlParam.Param("@StopCw", stopCw), SqlParam.Param("@PrepCw", prepCw), SqlParam.Param("@RecordId", model.RecordId));
+                ACS_Parking.BLL.BllHelper.Param("@StopCw", stopCw), ACS_Parking.BLL.BllHelper.Param("@PrepCw", prepCw), ACS_Parking.BLL.BllHelper.Param("@RecordId", model.RecordId));
             preCount = prepCw;
             TableDataCache.GetAllParkinglotinfoList();
 

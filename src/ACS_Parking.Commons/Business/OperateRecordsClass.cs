@@ -58,7 +58,7 @@ namespace ACS_Parking.Commons.CommonBusiness
                     ChannelID = channelID,
                     CarCode = last != null && !string.IsNullOrEmpty(last.CarCode) ? last.CarCode : "无车牌",
                     CarImage = !string.IsNullOrEmpty(imagePath) ? imagePath : (last != null && last.CarImage != null ? last.CarImage : string.Empty),
-                    TriggerDate = SqlParam.TrimToSecond(DateTime.Now),
+                    TriggerDate = ACS_Parking.BLL.BllHelper.TrimToSecond(DateTime.Now),
                     TriggerState = TriggerState_Manual,
                     CarCodeIn = string.Empty,
                     OperatorID = operatorID,

@@ -71,14 +71,14 @@ namespace ACS_Parking.Commons
                 //完全匹配
                 result = DbHelperMySQL.GetList<tc_usercrdtm_in>(
                     "select * from tc_usercrdtm_in where (CarCode=@CarCode or CarCode2=@CarCode)" + where + order + limit,
-                    SqlParam.Param("@CarCode", code));
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", code));
                 if (result.Count > 0)
                     return result;
 
                 //相似车牌：长度相同且只差一个字符
                 List<tc_usercrdtm_in> list = DbHelperMySQL.GetList<tc_usercrdtm_in>(
                     "select * from tc_usercrdtm_in where (char_length(CarCode)=@Length or char_length(CarCode2)=@Length)" + where + order,
-                    SqlParam.Param("@Length", code.Length));
+                    ACS_Parking.BLL.BllHelper.Param("@Length", code.Length));
                 foreach (tc_usercrdtm_in item in list)
                 {
                     if (IsSimilarCarCode(code, item.CarCode) || IsSimilarCarCode(code, item.CarCode2))

@@ -28,7 +28,7 @@ namespace ACS_Parking.Commons
             {
                 int count = DbHelperMySQL.ExecuteSql(
                     "delete from tc_cartriggerrecords where CameraID=@CameraID and TriggerState=@TriggerState and TriggerDate<=@TriggerDate",
-                    SqlParam.Param("@CameraID", cameraID), SqlParam.Param("@TriggerState", TriggerState_Camera), SqlParam.TimeParam("@TriggerDate", currentTime));
+                    ACS_Parking.BLL.BllHelper.Param("@CameraID", cameraID), ACS_Parking.BLL.BllHelper.Param("@TriggerState", TriggerState_Camera), ACS_Parking.BLL.BllHelper.TimeParam("@TriggerDate", currentTime));
                 if (count > 0)
                     LogFile.WriteLogMessage("删除相机" + cameraID + "此前的触发记录" + count + "条");
                 return true;
@@ -76,7 +76,7 @@ namespace ACS_Parking.Commons
                     ChannelID = channelID,
                     CarCode = result == null || string.IsNullOrEmpty(result.pateno) ? "无车牌" : result.pateno,
                     CarImage = result == null ? string.Empty : (result.imagePath ?? string.Empty),
-                    TriggerDate = SqlParam.TrimToSecond(currentTime),
+                    TriggerDate = ACS_Parking.BLL.BllHelper.TrimToSecond(currentTime),
                     TriggerState = TriggerState_Camera,
                     CarCodeIn = string.Empty,
                     Remark = string.Empty,

@@ -118,7 +118,7 @@ namespace ACS_Parking.Commons
             {
                 tc_usercarcodeblackinfo model = DbHelperMySQL.GetModel<tc_usercarcodeblackinfo>(
                     "select * from tc_usercarcodeblackinfo where CarCode=@CarCode and (isDelete=0 or isDelete is null) order by RecordID limit 1",
-                    SqlParam.Param("@CarCode", carCode));
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode));
                 if (model == null)
                     return false;
 
@@ -154,7 +154,7 @@ namespace ACS_Parking.Commons
             {
                 object count = DbHelperMySQL.GetSingle(
                     "select count(*) from tc_usercarcodewhiteinfo where CarCode=@CarCode and Type>0 and (isDelete=0 or isDelete is null)",
-                    SqlParam.Param("@CarCode", code));
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", code));
                 if (count != null && Convert.ToInt32(count) > 0)
                     return 6;
             }
@@ -227,7 +227,7 @@ namespace ACS_Parking.Commons
             try
             {
                 object count = DbHelperMySQL.GetSingle("select count(*) from tc_carin_flag where CarCode=@CarCode and IsControlCar=1",
-                    SqlParam.Param("@CarCode", carCode));
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode));
                 bool isControl = count != null && Convert.ToInt32(count) > 0;
                 if (isControl)
                     LogFile.WriteLogMessage((inOrOut == 0 ? "【进场】" : "【出场】") + carCode + "为指定管制标识车辆，当前处于通道管制时段");
@@ -428,8 +428,8 @@ namespace ACS_Parking.Commons
                     CarCode = model_in.CarCode,
                     InTime = model_in.Crdtm,
                     LastUserCarCode = carCode,
-                    LastUserInTime = SqlParam.TrimToSecond(inTime),
-                    LastUserOutTime = SqlParam.TrimToSecond(outTime),
+                    LastUserInTime = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
+                    LastUserOutTime = ACS_Parking.BLL.BllHelper.TrimToSecond(outTime),
                     ChannelID = channelID,
                     ParkingLotID = parkingLotID,
                     ChargeRuleID = model_in.ChargeRuleID,
@@ -438,7 +438,7 @@ namespace ACS_Parking.Commons
                 new ACS_Parking.BLL.tc_longusertocasualuser().Add(model);
 
                 DbHelperMySQL.ExecuteSql("update tc_usercrdtm_in set ChargeRuleID=@ChargeRuleID where RecordID=@RecordID",
-                    SqlParam.Param("@ChargeRuleID", longRuleID), SqlParam.Param("@RecordID", model_in.RecordID));
+                    ACS_Parking.BLL.BllHelper.Param("@ChargeRuleID", longRuleID), ACS_Parking.BLL.BllHelper.Param("@RecordID", model_in.RecordID));
 
                 LogFile.WriteLogMessage("【出场】一位多车切换(" + changeType + ")：" + carCode + "出场，场内临时车" + model_in.CarCode + "自" + outTime.ToString("yyyy-MM-dd HH:mm:ss")
                     + "起转为长期车，收费规则" + model_in.ChargeRuleID + "→" + longRuleID + "，出场图片：" + imagePath);
@@ -520,7 +520,7 @@ namespace ACS_Parking.Commons
             if (!string.IsNullOrEmpty(userinfo.Serial))
             {
                 List<tc_userinfo> list = DbHelperMySQL.GetList<tc_userinfo>("select * from tc_userinfo where Serial=@Serial",
-                    SqlParam.Param("@Serial", userinfo.Serial));
+                    ACS_Parking.BLL.BllHelper.Param("@Serial", userinfo.Serial));
                 foreach (tc_userinfo item in list)
                 {
                     if (!string.IsNullOrEmpty(item.CarCode) && !carCodes.Contains(item.CarCode))
@@ -539,7 +539,7 @@ namespace ACS_Parking.Commons
         {
             List<string> carCodes = new List<string>();
             List<view_deptuser> list = DbHelperMySQL.GetList<view_deptuser>("select * from view_deptuser where DeptId=@DeptId",
-                SqlParam.Param("@DeptId", deptuser.DeptId));
+                ACS_Parking.BLL.BllHelper.Param("@DeptId", deptuser.DeptId));
             foreach (view_deptuser item in list)
             {
                 if (!string.IsNullOrEmpty(item.CarCode) && !carCodes.Contains(item.CarCode))
@@ -560,7 +560,7 @@ namespace ACS_Parking.Commons
                 return new List<tc_usercrdtm_in>();
 
             List<MySqlParameter> parameters = new List<MySqlParameter>();
-            string inList = SqlParam.InList("c", carCodes, parameters);
+            string inList = ACS_Parking.BLL.BllHelper.InList("c", carCodes, parameters);
             return DbHelperMySQL.GetList<tc_usercrdtm_in>("select * from tc_usercrdtm_in where CarCode in (" + inList + ") order by Crdtm", parameters.ToArray());
         }
 
@@ -574,7 +574,7 @@ namespace ACS_Parking.Commons
                 return 0;
 
             List<MySqlParameter> parameters = new List<MySqlParameter>();
-            string inList = SqlParam.InList("c", carCodes, parameters);
+            string inList = ACS_Parking.BLL.BllHelper.InList("c", carCodes, parameters);
             object count = DbHelperMySQL.GetSingle("select count(*) from tc_usercrdtm_in_auxiliary where CarCode in (" + inList + ")", parameters.ToArray());
             return count == null ? 0 : Convert.ToInt32(count);
         }
