@@ -290,35 +290,10 @@ namespace PakingVideo_ParkingCharge
         public bool Save_PreBusiness(string serial, string carCode, string carCode2, DateTime inTime, int chargeRuleID,
             DateTime chargeDate, decimal amount, int channelID, int parkingLotID, string stopTime, int chargeSource)
         {
-            try
-            {
-                ACS_Parking.Model.tc_chargerecordinfo model = new ACS_Parking.Model.tc_chargerecordinfo()
-                {
-                    Serial = serial ?? "",
-                    NewCarCode = carCode ?? "",
-                    InTime = ACS_Parking.BLL.BllHelper.TrimToSecond(inTime),
-                    ChargeDate = ACS_Parking.BLL.BllHelper.TrimToSecond(chargeDate),
-                    ChargeRuleID = chargeRuleID,
-                    ChannelID = channelID,
-                    ParkingLotID = parkingLotID,
-                    ReceivableAmount = amount,
-                    PaidAmount = amount,
-                    ReductionName = "",
-                    OperatorID = OperatorInfo.Model_operator != null ? OperatorInfo.Model_operator.OperatorID : 0,
-                    ChargeSource = chargeSource.ToString(),
-                    StopTime = stopTime ?? "",
-                    IsCharge = true,
-                    EtcExitOrderNo = ""
-                };
-                int id = DbHelperMySQL.Add(model, "tc_chargerecordinfo", "RecordID");
-                LogFile.WriteLogMessage("【收费】" + carCode + (string.IsNullOrEmpty(carCode2) ? "" : "/" + carCode2) + " 保存预收记录：编号" + id + "，金额" + amount + "元");
-                return id > 0;
-            }
-            catch (Exception ex)
-            {
-                LogFile.WriteErrorLogMessage("【收费】" + carCode + "保存预收记录异常：" + ex.ToString());
-                return false;
-            }
+            ChargeClassModelEx modelEx = new ChargeClassModelEx() { ChargeSource = chargeSource.ToString() };
+            int operatorID = OperatorInfo.Model_operator != null ? OperatorInfo.Model_operator.OperatorID : 0;
+            return Save_BusinessByCarCode(0, amount, 0, "", chargeDate, carCode, operatorID, 0, channelID, parkingLotID, inTime, chargeRuleID,
+                stopTime, "预收" + (string.IsNullOrEmpty(carCode2) ? "" : "，第二车牌" + carCode2), amount, 0, 0, modelEx, serial);
         }
 
         /// <summary>
