@@ -11,7 +11,7 @@ using Rennemex.Parking.Process_Trigger;
 namespace ParkingHost
 {
     /// <summary>
-    /// 示例宿主：代替客户端程序加载核心库，逐行读取命令并调用核心的公共入口
+    /// 示例宿主：代替客户端程序加载核心库，逐行读取命令并调用核心的公共入口；参数 service 时作为车道服务（无人值守车道）运行
     /// </summary>
     class Program
     {
@@ -23,8 +23,14 @@ namespace ParkingHost
             CultureInfo.DefaultThreadCurrentCulture = zh;
             Thread.CurrentThread.CurrentCulture = zh;
 
+            bool service = args.Length > 0 && args[0] == "service";
+            if (service)
+            {
+                ConfigInfo.IsServer = true;
+                ConfigInfo.IsClient = false;
+            }
             TableDataCache.LoadAll();
-            Process_Camera core = new Process_Camera(true);
+            Process_Camera core = new Process_Camera(!service);
             Process_Camera.Process_CameraInterface = new HostDialogs();
             Subscribe();
             core.Load_UpSelectCamera(TableDataCache.AllModelCameraList);
@@ -73,6 +79,7 @@ namespace ParkingHost
                     break;
                 case "out":
                     tc_usercrdtm_in rec = new ACS_Parking.BLL.tc_usercrdtm_in().GetModelByCarCode(a[2]);
+                    if (rec == null) { Console.WriteLine("车牌 " + a[2] + " 无场内记录"); break; }
                     tc_cartriggerrecords trig = new ACS_Parking.BLL.tc_cartriggerrecords().GetModelByChannelID(int.Parse(a[1]), 0);
                     TriggerCarCodeOutData outData = new TriggerCarCodeOutData { channelID = int.Parse(a[1]), modeltc_usercrdtm_in = rec, triggerCarCode = trig == null ? a[2] : trig.CarCode };
                     Console.WriteLine("TriggerCarCodeOut => " + core.TriggerCarCodeOut(outData) + " 开闸:" + outData.isNeedOpenGate);
