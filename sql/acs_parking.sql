@@ -514,6 +514,25 @@ CREATE TABLE `tc_longusertocasualuser` (
   PRIMARY KEY (`ID`)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COMMENT='一位多车长期车转临时车切换记录';
 
+DROP TABLE IF EXISTS `tc_hotelrecord`;
+CREATE TABLE `tc_hotelrecord` (
+  `ID` int NOT NULL AUTO_INCREMENT COMMENT '登记编号',
+  `CarCode` varchar(100) NOT NULL COMMENT '车牌号',
+  `ReliefMoney` decimal(10,2) NOT NULL DEFAULT 0.00 COMMENT '减免金额',
+  `Status` int NOT NULL DEFAULT 0 COMMENT '状态：0已登记，1已进场',
+  `InTime` datetime NULL COMMENT '进场时间',
+  `CreateTime` datetime NOT NULL DEFAULT CURRENT_TIMESTAMP COMMENT '登记时间',
+  PRIMARY KEY (`ID`)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COMMENT='线上（酒店）减免登记';
+
+DROP TABLE IF EXISTS `tc_onedaycharge`;
+CREATE TABLE `tc_onedaycharge` (
+  `CarCode` varchar(100) NOT NULL COMMENT '车牌号',
+  `ChargeDay` date NOT NULL COMMENT '收费日期',
+  `ChargeAmount` decimal(10,2) NOT NULL DEFAULT 0.00 COMMENT '当日累计收费',
+  PRIMARY KEY (`CarCode`, `ChargeDay`)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4 COMMENT='一日游每日累计收费';
+
 DROP TABLE IF EXISTS `tc_youcaichargeinfo`;
 CREATE TABLE `tc_youcaichargeinfo` (
   `ID` int NOT NULL AUTO_INCREMENT COMMENT '编号',

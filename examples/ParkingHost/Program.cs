@@ -105,6 +105,11 @@ namespace ParkingHost
                 case "arrears":
                     ACS_SocketLib.Send_ServiceMessage.ArrearsCars[a[1]] = new List<ArrearData> { new ArrearData { carCode = a[1], inTime = DateTime.Now.AddDays(-1), outTime = DateTime.Now.AddDays(-1).AddHours(1), arrearsAmount = decimal.Parse(a[2]) } };
                     break;
+                case "relief":
+                    ACS_Parking.DAL.DbHelperMySQL.ExecuteSql("insert into tc_hotelrecord (CarCode, ReliefMoney) values (@CarCode, @ReliefMoney)",
+                        new MySqlConnector.MySqlParameter("@CarCode", a[1]), new MySqlConnector.MySqlParameter("@ReliefMoney", decimal.Parse(a[2])));
+                    Console.WriteLine("线上减免登记 " + a[1] + " " + a[2] + "元");
+                    break;
                 default: Console.WriteLine("未知命令"); break;
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using ACS_Parking.DAL;
 using ACS_Parking.Model;
 using Util;
 
@@ -82,6 +83,32 @@ namespace ACS_Parking.Commons
         }
 
         /// <summary>
+        /// 读取本次停车的线上（酒店）减免登记（tc_hotelrecord，进场时已标记本次进场时间）；未启用线上减免时金额为0
+        /// </summary>
+        /// <param name="carCode">车牌</param>
+        /// <param name="serial">卡号</param>
+        /// <param name="inTime">本次进场时间</param>
+        public static WebRelief GetStayRelief(string carCode, string serial, DateTime inTime)
+        {
+            WebRelief relief = new WebRelief() { CarCode = carCode, Serial = serial, InTime = inTime };
+            if (!ConfigInfo.IsWebRelief || string.IsNullOrEmpty(carCode))
+                return relief;
+            try
+            {
+                string where = " from tc_hotelrecord where CarCode=@CarCode and Status=1 and InTime=@InTime";
+                relief.ReliefMoney = Convert.ToDecimal(DbHelperMySQL.GetSingle("select ifnull(sum(ReliefMoney),0)" + where,
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode), ACS_Parking.BLL.BllHelper.TimeParam("@InTime", inTime)));
+                relief.ReliefCodes = Convert.ToString(DbHelperMySQL.GetSingle("select group_concat(ID)" + where,
+                    ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode), ACS_Parking.BLL.BllHelper.TimeParam("@InTime", inTime)));
+            }
+            catch (Exception ex)
+            {
+                LogFile.WriteErrorLogMessage("【计费】" + carCode + "读取线上减免登记异常：" + ex.ToString());
+            }
+            return relief;
+        }
+
+        /// <summary>
         /// 进场后更新线上（酒店）登记的进场状态
         /// </summary>
         /// <param name="inTime">进场时间</param>
@@ -90,7 +117,17 @@ namespace ACS_Parking.Commons
         {
             if (!ConfigInfo.IsWebRelief || string.IsNullOrEmpty(carCode) || carCode == "无车牌")
                 return;
-            LogFile.WriteLogMessage("【进场】" + carCode + "线上减免登记车辆进场，进场时间：" + inTime.ToString("yyyy-MM-dd HH:mm:ss"));
+            try
+            {
+                int rows = DbHelperMySQL.ExecuteSql("update tc_hotelrecord set Status=1, InTime=@InTime where CarCode=@CarCode and Status=0",
+                    ACS_Parking.BLL.BllHelper.TimeParam("@InTime", inTime), ACS_Parking.BLL.BllHelper.Param("@CarCode", carCode));
+                if (rows > 0)
+                    LogFile.WriteLogMessage("【进场】" + carCode + "线上减免登记车辆进场，进场时间：" + inTime.ToString("yyyy-MM-dd HH:mm:ss") + "，登记" + rows + "条");
+            }
+            catch (Exception ex)
+            {
+                LogFile.WriteErrorLogMessage("【进场】" + carCode + "更新线上减免登记进场状态异常：" + ex.ToString());
+            }
         }
     }
 }

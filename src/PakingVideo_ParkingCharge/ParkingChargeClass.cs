@@ -96,6 +96,17 @@ namespace PakingVideo_ParkingCharge
                     return 0;
                 }
                 decimal fee = CalculateFee(rule, model_UserCrdtmIn.Crdtm, outTime);
+                //一日游：出场当日以前各次停车已缴金额计入每日封顶
+                if (ConfigInfo.IsOneDayCharge && rule.DayMaxMoney > 0)
+                {
+                    decimal dayPaid = Convert.ToDecimal(DbHelperMySQL.GetSingle("select ifnull(sum(ChargeAmount),0) from tc_onedaycharge where CarCode=@CarCode and ChargeDay=@ChargeDay",
+                        new MySqlParameter("@CarCode", model_UserCrdtmIn.CarCode ?? ""), new MySqlParameter("@ChargeDay", outTime.Date)));
+                    if (dayPaid > 0)
+                    {
+                        fee = Math.Min(fee, Math.Max(0, rule.DayMaxMoney - dayPaid));
+                        LogFile.WriteLogMessage("【一日游】" + model_UserCrdtmIn.CarCode + " 当日已缴" + dayPaid + "元，本次停车费用不超过封顶余额：" + fee + "元");
+                    }
+                }
                 LogFile.WriteLogMessage("【计费】" + model_UserCrdtmIn.CarCode + " 进场：" + model_UserCrdtmIn.Crdtm + " 出场：" + outTime
                     + " 收费规则：" + rule.ChargeRuleID + "（免费" + rule.FreeMinutes + "分钟，每小时" + rule.HourPrice + "元，每日封顶" + rule.DayMaxMoney + "元） 停车费用：" + fee + "元");
                 return fee;
@@ -156,14 +167,9 @@ namespace PakingVideo_ParkingCharge
                 }
                 receivedAmount += notCharge;
 
-                //线上减免
-                WebReliefInfo = new WebRelief()
-                {
-                    CarCode = model_UserCrdtmIn.CarCode,
-                    Serial = model_UserCrdtmIn.Serial,
-                    InTime = model_UserCrdtmIn.Crdtm,
-                    ReliefMoney = 0
-                };
+                //线上减免：本次停车的减免登记，不超过减免前的应收
+                WebReliefInfo = WebRelief.GetStayRelief(model_UserCrdtmIn.CarCode, model_UserCrdtmIn.Serial, model_UserCrdtmIn.Crdtm);
+                WebReliefInfo.ReliefMoney = Math.Min(WebReliefInfo.ReliefMoney, GetDueAmount(totalAmount, receivedAmount, reductionCost));
                 webJMAmount = WebReliefInfo.ReliefMoney;
                 reductionCost += webJMAmount;
 
@@ -297,7 +303,7 @@ namespace PakingVideo_ParkingCharge
         }
 
         /// <summary>
-        /// 一日游：统计车辆出场当日累计收费（取当日收费记录）并记录日志
+        /// 一日游：统计车辆出场当日累计收费（取当日收费记录），保存到 tc_onedaycharge 供当日以后的停车计费
         /// </summary>
         public void SaveOneDayChargeAmount(string serial, string carCode, int channelID, DateTime inTime, DateTime outTime, int parkingLotID, int chargeRuleID)
         {
@@ -308,6 +314,8 @@ namespace PakingVideo_ParkingCharge
                     new MySqlParameter("@DayBegin", outTime.Date),
                     new MySqlParameter("@DayEnd", outTime.Date.AddDays(1)));
                 decimal dayAmount = obj == null ? 0 : Convert.ToDecimal(obj);
+                DbHelperMySQL.ExecuteSql("replace into tc_onedaycharge (CarCode, ChargeDay, ChargeAmount) values (@CarCode, @ChargeDay, @ChargeAmount)",
+                    new MySqlParameter("@CarCode", carCode ?? ""), new MySqlParameter("@ChargeDay", outTime.Date), new MySqlParameter("@ChargeAmount", dayAmount));
                 LogFile.WriteLogMessage("【一日游】" + carCode + " " + outTime.ToString("yyyy-MM-dd") + "累计收费" + dayAmount + "元，通道" + channelID + "，区域" + parkingLotID + "，收费规则" + chargeRuleID);
             }
             catch (Exception ex)

@@ -46,7 +46,7 @@ namespace ACS_SocketLib
         }
 
         /// <summary>
-        /// 通过服务端向优财平台登记已付费/后付费（替身：按 Send_YouCaiServerMseeage.PayResult 回答，默认未支付）
+        /// 通过服务端向优财平台登记已付费/后付费（替身：按 Send_YouCaiServerMseeage 回答，默认未支付）
         /// </summary>
         /// <param name="acountNo">流水号</param>
         /// <param name="carCode">车牌号</param>
@@ -63,7 +63,7 @@ namespace ACS_SocketLib
         }
 
         /// <summary>
-        /// 通过服务端向优财平台查询是否已支付（替身：按 Send_YouCaiServerMseeage.PayResult 回答，默认未支付）
+        /// 通过服务端向优财平台查询是否已支付（替身：按 Send_YouCaiServerMseeage 回答，默认未支付）
         /// </summary>
         /// <param name="acountNo">流水号</param>
         /// <param name="carCode">车牌号</param>

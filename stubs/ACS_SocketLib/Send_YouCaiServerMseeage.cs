@@ -1,4 +1,4 @@
-// 替身（stand-in）：优财支付平台服务（服务器版直连），只记录上传内容；支付登记与支付查询默认回答未支付
+// 替身（stand-in）：优财支付平台服务（服务器版直连），只记录上传内容；支付登记与支付查询默认回答未支付，只有测试自己设置 NextPaid 时才支付
 using System;
 using Util;
 
@@ -10,9 +10,9 @@ namespace ACS_SocketLib
     public class Send_YouCaiServerMseeage
     {
         /// <summary>
-        /// 平台对支付登记、支付查询的回答（默认 false 未支付；只由测试自己设置）
+        /// 下一次支付登记或支付查询回答已支付（由测试设置，用一次后清空；未设置时回答未支付）
         /// </summary>
-        public static bool PayResult = false;
+        public static bool NextPaid;
 
         /// <summary>
         /// 上传停车数据到优财平台（线程方法）
@@ -32,11 +32,13 @@ namespace ACS_SocketLib
         /// <param name="outTime">出场时间</param>
         /// <param name="payType">支付类型</param>
         /// <param name="amount">金额（分）</param>
-        /// <param name="errMsg">错误信息</param>
+        /// <param name="errMsg">未支付的原因</param>
         /// <returns>true：平台确认已支付</returns>
         public bool DSendPayInfo(string acountNo, string carCode, DateTime inTime, DateTime outTime, string payType, int amount, ref string errMsg)
         {
-            bool paid = PayResult;
+            bool paid = NextPaid;
+            NextPaid = false;
+            errMsg = paid ? "" : "优财平台未确认支付，车牌：" + carCode + "，金额：" + (amount / 100m).ToString("0.00") + "元";
             LogFile.WriteLogMessage("【优财平台】支付登记，流水号：" + acountNo + "，车牌：" + carCode + "，进场：" + inTime.ToString("yyyy-MM-dd HH:mm:ss")
                 + "，出场：" + outTime.ToString("yyyy-MM-dd HH:mm:ss") + "，支付类型：" + payType + "，金额（分）：" + amount + "，结果：" + (paid ? "已支付" : "未支付"));
             return paid;
@@ -53,7 +55,8 @@ namespace ACS_SocketLib
         /// <returns>true：已支付</returns>
         public bool YouCaiQueryPay(string acountNo, string carCode, DateTime inTime, decimal receivableAmount, int parkingLotID)
         {
-            bool paid = PayResult;
+            bool paid = NextPaid;
+            NextPaid = false;
             LogFile.WriteLogMessage("【优财平台】支付查询，流水号：" + acountNo + "，车牌：" + carCode + "，进场：" + inTime.ToString("yyyy-MM-dd HH:mm:ss")
                 + "，应收：" + receivableAmount + "，区域：" + parkingLotID + "，结果：" + (paid ? "已支付" : "未支付"));
             return paid;

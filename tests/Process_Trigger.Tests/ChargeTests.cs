@@ -8,10 +8,12 @@ using Xunit;
 namespace Process_Trigger.Tests
 {
     /// <summary>
-    /// 收费确认：出场记录、收费记录、开闸；收费前检查的拒绝
+    /// 收费确认：出场记录、收费记录、开闸；收费前检查的拒绝；线上减免；一日游
     /// </summary>
     public class ChargeTests
     {
+        static int Count(string sql) { return Convert.ToInt32(TestDb.Scalar(sql)); }
+
         [Fact]
         public void 入场出场后确认收费_出场记录收费记录开闸()
         {
@@ -60,6 +62,41 @@ namespace Process_Trigger.Tests
                 ConfigInfo.IsLongUserChargeByTemp = temp;
                 Process_Camera.LongUserIsExpiredEvent -= onExpired;
             }
+        }
+
+        [Fact]
+        public void 线上减免_登记车辆出场时从应收扣除并记录减免()
+        {
+            Process_Camera core = TestDb.Reset("INSERT INTO tc_hotelrecord (CarCode, ReliefMoney) VALUES ('京B91111', 5)");
+            ConfigInfo.IsWebRelief = true;
+            try
+            {
+                ExitTests.EnterBefore("京B91111", 130);
+                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_hotelrecord where Status=1") == 1));
+                TestDb.Scalar("update tc_hotelrecord set InTime=InTime - interval 130 minute");
+                OutUserinfo shown = ExitTests.Exit("京B91111");
+                Assert.Equal(10m, shown.ReceivableAmount);
+                core.Sure_Charge(shown);
+                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_Charge_JMRecord where CarCode='京B91111' and JMMoney=5 and JMCodes='1'") == 1));
+                Assert.Equal(1, Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B91111' and PaidAmount=10 and ReductionAmount=5"));
+            }
+            finally { ConfigInfo.IsWebRelief = false; }
+        }
+
+        [Fact]
+        public void 一日游_当日再次停车_费用不超过每日封顶的余额()
+        {
+            Process_Camera core = TestDb.Reset("UPDATE tc_chargerule SET DayMaxMoney=20 WHERE ChargeRuleID=1");
+            ConfigInfo.IsOneDayCharge = true;
+            try
+            {
+                ExitTests.EnterBefore("京B92222", 130);
+                core.Sure_Charge(ExitTests.Exit("京B92222"));
+                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_onedaycharge where CarCode='京B92222' and ChargeAmount=15") == 1));
+                ExitTests.EnterBefore("京B92222", 100);
+                Assert.Equal(5m, ExitTests.Exit("京B92222").ReceivableAmount);
+            }
+            finally { ConfigInfo.IsOneDayCharge = false; }
         }
     }
 }

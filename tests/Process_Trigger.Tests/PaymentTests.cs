@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using ACS_SocketLib;
 using ACS_Parking.Commons;
 using ACS_Parking.Commons.VideoRecognition;
 using Rennemex.Parking.Process_Trigger;
@@ -9,7 +11,7 @@ using Xunit;
 namespace Process_Trigger.Tests
 {
     /// <summary>
-    /// 电子支付：手机、ETC、储值、代扣、无感支付
+    /// 电子支付：手机、ETC、储值、代扣、无感支付、优财
     /// </summary>
     public class PaymentTests
     {
@@ -97,6 +99,29 @@ namespace Process_Trigger.Tests
                 Assert.Equal(0, Count("select count(*) from tc_out_all where CarCode='京B88886'"));
             }
             finally { ConfigInfo.EnableNonSecretPay = false; Process_Camera.Process_CameraInterface = null; }
+        }
+
+        [Fact]
+        public void 优财后付费_未支付提示原因_支付后自动放行()
+        {
+            TestDb.Reset(string.Format(InTwoHours, "京B88887") + ";\n" +
+                "INSERT INTO tc_youcaipayafter (CarCode, InTime) SELECT CarCode, Crdtm FROM tc_usercrdtm_in WHERE CarCode='京B88887'");
+            ConfigInfo.IsYouCaiService = true;
+            List<string> alerts = new List<string>();
+            Process_Camera.AlertIndelegate alert = (s, m) => alerts.Add(m);
+            Process_Camera.AlertOutEvent += alert;
+            try
+            {
+                Assert.NotNull(ExitTests.Exit("京B88887"));
+                Assert.Contains(alerts, m => m.Contains("优财平台未确认支付"));
+                Assert.Equal(0, Count("select count(*) from tc_out_all where CarCode='京B88887'"));
+
+                Send_YouCaiServerMseeage.NextPaid = true;
+                CameraHelp.Recognize("127.0.0.12", "京B88887");
+                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B88887' and ChargeType=101") == 1));
+                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88887'") == 1));
+            }
+            finally { ConfigInfo.IsYouCaiService = false; Send_YouCaiServerMseeage.NextPaid = false; Process_Camera.AlertOutEvent -= alert; }
         }
 
         class WaitDialog : IProcess_CameraInterface
