@@ -16,11 +16,6 @@ namespace ACS_Parking.Commons
         public string ShopName { get; set; }
 
         /// <summary>
-        /// 优惠名称
-        /// </summary>
-        public string ReliefName { get; set; }
-
-        /// <summary>
         /// 减免金额（元）
         /// </summary>
         public decimal ReliefMoney { get; set; }

@@ -13,11 +13,6 @@ namespace ACS_Parking.Commons.CommonData
         public string carCode { get; set; }
 
         /// <summary>
-        /// 欠费停车场名称
-        /// </summary>
-        public string parkName { get; set; }
-
-        /// <summary>
         /// 进场时间
         /// </summary>
         public DateTime inTime { get; set; }

@@ -9,10 +9,6 @@ namespace ACS_Parking.Commons.CommonData
     /// </summary>
     public class CarChargeData
     {
-        public CarChargeData()
-        {
-        }
-
         public CarChargeData(string carCodeIn, DateTime? inTime, DateTime triggerTime, int chargeRuleID, int channelID, string channelName, string triggerCarCode,
             DateTime chargeTime, decimal receivableAmount, decimal paidAmount, decimal discountAmount, decimal receivedAmount, decimal reductionCost, decimal notCharge,
             GateStatusType gateStatus, CarChargeType chargeType, string imagePath, decimal currentReceivedAmount, decimal currentUsedReceivedAmount, int isLongUser,
