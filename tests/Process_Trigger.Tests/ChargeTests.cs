@@ -26,7 +26,7 @@ namespace Process_Trigger.Tests
             Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_chargerecordinfo where NewCarCode='京B90009' and PaidAmount=15")));
             Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B90009'")));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：2(127.0.0.12)，通道：2，车牌：京B90009")));
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22"), 15000));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22:5005 显示: 余位100（"), 15000));
         }
 
         [Fact]

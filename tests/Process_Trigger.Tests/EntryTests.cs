@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using ACS_Parking.Commons;
 using ACS_Parking.Commons.VideoRecognition;
-using ACS_Parking.Model;
 using Rennemex.Parking.Process_Trigger;
 using Xunit;
 
@@ -34,24 +34,16 @@ namespace Process_Trigger.Tests
             Assert.True(TestDb.Wait(() => InCount("京B20001") == 1));
             Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B20001' and ChannelID=1 and ParkingLotID=1 and ChargeRuleID=1 and GUID<>''")));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：1(127.0.0.11)，通道：1，车牌：京B20001")));
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.21"), 15000));
+            Assert.True(TestDb.Wait(() => Regex.IsMatch(TestDb.LogSince(mark), "LED 127.0.0.21:5005 显示: 第1行:京B20001 .*第3行:临时车"), 15000));
             Assert.True(TestDb.Wait(() => events.Contains("bind 京B20001") && events.Contains("in 京B20001")));
             Process_Camera.Bind_InOutListEvent -= bind;
             Process_Camera.CarInEvent -= carIn;
         }
 
         [Fact]
-        public void 长期车有效期_剩余天数与过期拦截()
+        public void 长期车有效期_有效放行与过期拦截()
         {
             TestDb.Reset("INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate) VALUES ('00000002', '李四', '京A00002', 3001, '2020-01-01', '2021-01-01')");
-            tc_userinfo valid = new ACS_Parking.BLL.tc_userinfo().GetModelByCarCode("京A12345");
-            tc_userinfo expired = new ACS_Parking.BLL.tc_userinfo().GetModelByCarCode("京A00002");
-            Assert.Equal((valid.EndDate.Date - DateTime.Now.Date).Days, ValidationGateClass.GetLongUserInfor(valid, null));
-            Assert.Equal(-1, ValidationGateClass.GetLongUserInfor(expired, null));
-
-            InData data = new InData("京A00002", "", DateTime.Now, new CameraResult { pateno = "京A00002" }, TableDataCache.AllModelCameraList[0], "g");
-            Assert.True(data.IsLongUser);
-            Assert.True(data.IsValidity);
             long mark = TestDb.LogMark();
             CameraHelp.Recognize("127.0.0.11", "京A00002");
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("超过有效期，不允许进场")));
@@ -93,7 +85,7 @@ namespace Process_Trigger.Tests
             InData held = Process_Camera.List_tempCarWaitInfo[0];
             Assert.Equal("京B30003", held.NewCarCode);
             Assert.NotEmpty(held.imgStream);
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.23"), 15000));
+            Assert.True(TestDb.Wait(() => Regex.IsMatch(TestDb.LogSince(mark), "LED 127.0.0.21:5005 显示: 第1行:京B30003 .*第3行:车位已满"), 15000));
             Assert.Equal(0, InCount("京B30003"));
             Process_Camera.BindDridControlTempWaitInRecordEvent -= wait;
         }

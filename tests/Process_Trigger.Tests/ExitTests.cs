@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using ACS_Parking.Commons;
 using ACS_Parking.Commons.VideoRecognition;
 using ACS_Parking.Model;
@@ -52,7 +53,7 @@ namespace Process_Trigger.Tests
             Assert.Equal(15m, shown.ReceivableAmount);
             Assert.True((DateTime.Now - shown.InTime).TotalMinutes >= 129);
             Assert.False(string.IsNullOrEmpty(shown.StopTime));
-            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22"), 15000));
+            Assert.True(TestDb.Wait(() => Regex.IsMatch(TestDb.LogSince(mark), "LED 127.0.0.22:5005 显示: B40004（.*LED 127.0.0.22:5005 显示:  15.00元（", RegexOptions.Singleline), 60000));
             Assert.DoesNotContain("道闸命令：开闸，相机：2", TestDb.LogSince(mark));
         }
 

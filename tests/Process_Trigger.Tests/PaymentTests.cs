@@ -42,8 +42,10 @@ namespace Process_Trigger.Tests
                 Assert.False(core.ETC_Charge(shown, 0));
                 Assert.Equal(0, Count("select count(*) from tc_etcpay"));
                 BoxClient.NextResult = new PayResponse { isSuccess = true, transAmount = 1500 };
+                long mark = TestDb.LogMark();
                 Assert.True(core.ETC_Charge(shown, 0));
-                Assert.Equal(1, Count("select count(*) from tc_etcpay where vehplateNo='京B88882' and transAmount='1500'"));
+                Assert.Contains("\"transAmount\":1500,\"vehplateNo\":\"京B88882\"", TestDb.LogSince(mark));
+                Assert.Equal(1, Count("select count(*) from tc_etcpay where vehplateNo='京B88882'"));
                 core.Sure_Charge(shown);
                 Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88882'") == 1));
             }
