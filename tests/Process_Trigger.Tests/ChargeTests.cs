@@ -12,8 +12,6 @@ namespace Process_Trigger.Tests
     /// </summary>
     public class ChargeTests
     {
-        static int Count(string sql) { return Convert.ToInt32(TestDb.Scalar(sql)); }
-
         [Fact]
         public void 入场出场后确认收费_出场记录收费记录开闸()
         {
@@ -72,13 +70,13 @@ namespace Process_Trigger.Tests
             try
             {
                 ExitTests.EnterBefore("京B91111", 130);
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_hotelrecord where Status=1") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_hotelrecord where Status=1") == 1));
                 TestDb.Scalar("update tc_hotelrecord set InTime=InTime - interval 130 minute");
                 OutUserinfo shown = ExitTests.Exit("京B91111");
                 Assert.Equal(10m, shown.ReceivableAmount);
                 core.Sure_Charge(shown);
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_Charge_JMRecord where CarCode='京B91111' and JMMoney=5 and JMCodes='1'") == 1));
-                Assert.Equal(1, Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B91111' and PaidAmount=10 and ReductionAmount=5"));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_Charge_JMRecord where CarCode='京B91111' and JMMoney=5 and JMCodes='1'") == 1));
+                Assert.Equal(1, TestDb.Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B91111' and PaidAmount=10 and ReductionAmount=5"));
             }
             finally { ConfigInfo.IsWebRelief = false; }
         }
@@ -92,7 +90,7 @@ namespace Process_Trigger.Tests
             {
                 ExitTests.EnterBefore("京B92222", 130);
                 core.Sure_Charge(ExitTests.Exit("京B92222"));
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_onedaycharge where CarCode='京B92222' and ChargeAmount=15") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_onedaycharge where CarCode='京B92222' and ChargeAmount=15") == 1));
                 ExitTests.EnterBefore("京B92222", 100);
                 Assert.Equal(5m, ExitTests.Exit("京B92222").ReceivableAmount);
             }

@@ -13,15 +13,13 @@ namespace Process_Trigger.Tests
     /// </summary>
     public class ManualTriggerTests
     {
-        static int Count(string sql) { return Convert.ToInt32(TestDb.Scalar(sql)); }
-
         [Fact]
         public void 手控盒开闸_生成触发记录并按通道入场()
         {
             TestDb.Reset();
             CameraHelp.HandControl("127.0.0.11");
-            Assert.True(TestDb.Wait(() => Count("select count(*) from tc_usercrdtm_in where ChannelID=1 and CarCode='无车牌'") == 1));
-            Assert.Equal(0, Count("select count(*) from tc_cartriggerrecords"));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where ChannelID=1 and CarCode='无车牌'") == 1));
+            Assert.Equal(0, TestDb.Count("select count(*) from tc_cartriggerrecords"));
         }
 
         [Fact]
@@ -32,7 +30,7 @@ namespace Process_Trigger.Tests
             TriggerCarCodeInData inData = new TriggerCarCodeInData { channelID = 1, carCode = "京B11111", inTime = DateTime.Now, serial = "" };
             Assert.True(core.TriggerCarCodeIn(inData));
             Assert.True(inData.isNeedOpenGate);
-            Assert.True(TestDb.Wait(() => Count("select count(*) from tc_usercrdtm_in where CarCode='京B11111'") == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B11111'") == 1));
             Assert.False(core.TriggerCarCodeIn(new TriggerCarCodeInData { channelID = 2, carCode = "京B11112", inTime = DateTime.Now, serial = "" }));
 
             TestDb.Scalar("INSERT INTO tc_cartriggerrecords (CameraID, ChannelID, CarCode, CarImage, TriggerDate, TriggerState) VALUES (2, 2, '京B11111', 'Image\\\\out.jpg', now(), 0)");
@@ -42,7 +40,7 @@ namespace Process_Trigger.Tests
             Assert.True(core.TriggerCarCodeOut(outData));
             Assert.True(outData.isNeedOpenGate);
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：2(127.0.0.12)，通道：2，车牌：京B11111")));
-            Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B11111'") == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B11111'") == 1));
         }
 
         [Fact]
@@ -50,7 +48,7 @@ namespace Process_Trigger.Tests
         {
             Process_Camera core = TestDb.Reset("INSERT INTO tc_cartriggerrecords (Id, CameraID, ChannelID, CarCode, CarImage, TriggerDate, TriggerState) VALUES (7, 1, 1, '无车牌', 'Image\\\\a.jpg', now(), 0), (8, 1, 1, '京B22221', 'Image\\\\b.jpg', now(), 0)");
             core.ProcessReTriggerCarCode("{\"triggerRecordID\":7,\"carCode\":\"京B22222\",\"allowHasPlateNoScanCodeIn\":0}");
-            Assert.True(TestDb.Wait(() => Count("select count(*) from tc_usercrdtm_in where CarCode='京B22222'") == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B22222'") == 1));
 
             long mark = TestDb.LogMark();
             core.ProcessReTriggerCarCode("{\"triggerRecordID\":8,\"carCode\":\"京B22223\",\"allowHasPlateNoScanCodeIn\":0}");
@@ -58,7 +56,7 @@ namespace Process_Trigger.Tests
             string log = TestDb.LogSince(mark);
             Assert.Contains("不是无车牌,不允许进场", log);
             Assert.Contains("找不到对应触发表", log);
-            Assert.Equal(0, Count("select count(*) from tc_usercrdtm_in where CarCode in ('京B22223','京B22224')"));
+            Assert.Equal(0, TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode in ('京B22223','京B22224')"));
         }
     }
 }

@@ -15,8 +15,6 @@ namespace Process_Trigger.Tests
     /// </summary>
     public class PaymentTests
     {
-        static int Count(string sql) { return Convert.ToInt32(TestDb.Scalar(sql)); }
-
         const string InTwoHours = "INSERT INTO tc_usercrdtm_in (CarCode, Crdtm, ChannelID, ParkingLotID, ChargeRuleID, GUID) VALUES ('{0}', now() - interval 130 minute, 1, 1, 1, 'e-{0}')";
 
         [Fact]
@@ -28,7 +26,7 @@ namespace Process_Trigger.Tests
             TestDb.Scalar("INSERT INTO tc_chargerecordinfo (NewCarCode, InTime, ChargeDate, ChargeRuleID, ChannelID, ParkingLotID, ReceivableAmount, PaidAmount, ChargeSource) VALUES ('京B88881', '" + inTime.ToString("yyyy-MM-dd HH:mm:ss") + "', now(), 1, 2, 1, 15, 15, '手机')");
             long mark = TestDb.LogMark();
             core.ProcessAppChargeSuccess("京B88881", inTime, DateTime.Now);
-            Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88881'") == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88881'") == 1));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：2(127.0.0.12)，通道：2，车牌：京B88881")));
         }
 
@@ -42,14 +40,14 @@ namespace Process_Trigger.Tests
             {
                 OutUserinfo shown = ExitTests.Exit("京B88882");
                 Assert.False(core.ETC_Charge(shown, 0));
-                Assert.Equal(0, Count("select count(*) from tc_etcpay"));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_etcpay"));
                 BoxClient.NextResult = new PayResponse { isSuccess = true, transAmount = 1500 };
                 long mark = TestDb.LogMark();
                 Assert.True(core.ETC_Charge(shown, 0));
                 Assert.Contains("\"transAmount\":1500,\"vehplateNo\":\"京B88882\"", TestDb.LogSince(mark));
-                Assert.Equal(1, Count("select count(*) from tc_etcpay where vehplateNo='京B88882'"));
+                Assert.Equal(1, TestDb.Count("select count(*) from tc_etcpay where vehplateNo='京B88882'"));
                 core.Sure_Charge(shown);
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88882'") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88882'") == 1));
             }
             finally { ConfigInfo.EnableETCPay = false; BoxClient.NextResult = null; }
         }
@@ -62,7 +60,7 @@ namespace Process_Trigger.Tests
             try
             {
                 CameraHelp.Recognize("127.0.0.12", "京B88883");
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88883'") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88883'") == 1));
                 Assert.Equal(5.00m, Convert.ToDecimal(TestDb.Scalar("select Balance from tc_userinfo where CarCode='京B88883'")));
             }
             finally { ConfigInfo.DeductMoneyByAccount = false; }
@@ -77,10 +75,10 @@ namespace Process_Trigger.Tests
             try
             {
                 CameraHelp.Recognize("127.0.0.12", "京B88884");
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88884'") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88884'") == 1));
                 OutUserinfo shown = ExitTests.Exit("京B88885");
                 Assert.NotNull(shown);
-                Assert.Equal(0, Count("select count(*) from tc_out_all where CarCode='京B88885'"));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_out_all where CarCode='京B88885'"));
             }
             finally { ConfigInfo.EnableJudgeWithholdAmount = false; }
         }
@@ -98,7 +96,7 @@ namespace Process_Trigger.Tests
                 Assert.NotNull(shown);
                 Assert.True(shown.IsNonSecretOrWithhold);
                 Assert.True(TestDb.Wait(() => WaitDialog.Flag == 1 && TestDb.LogSince(mark).Contains("无感支付开始 车牌:京B88886 金额:15.00")));
-                Assert.Equal(0, Count("select count(*) from tc_out_all where CarCode='京B88886'"));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_out_all where CarCode='京B88886'"));
             }
             finally { ConfigInfo.EnableNonSecretPay = false; Process_Camera.Process_CameraInterface = null; }
         }
@@ -116,12 +114,12 @@ namespace Process_Trigger.Tests
             {
                 Assert.NotNull(ExitTests.Exit("京B88887"));
                 Assert.Contains(alerts, m => m.Contains("优财平台未确认支付"));
-                Assert.Equal(0, Count("select count(*) from tc_out_all where CarCode='京B88887'"));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_out_all where CarCode='京B88887'"));
 
                 Send_YouCaiServerMseeage.NextPaid = true;
                 CameraHelp.Recognize("127.0.0.12", "京B88887");
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B88887' and ChargeType=101") == 1));
-                Assert.True(TestDb.Wait(() => Count("select count(*) from tc_out_all where CarCode='京B88887'") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B88887' and ChargeType=101") == 1));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88887'") == 1));
             }
             finally { ConfigInfo.IsYouCaiService = false; Send_YouCaiServerMseeage.NextPaid = false; Process_Camera.AlertOutEvent -= alert; }
         }

@@ -71,12 +71,17 @@ namespace Process_Trigger.Tests
             return DbHelperMySQL.GetSingle(sql);
         }
 
-        /// <summary>
-        /// 当天日志中本测试开始后写入的内容
-        /// </summary>
-        public static string LogSince(long start)
+        public static int Count(string sql)
         {
-            string file = Path.Combine(Environment.CurrentDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
+            return Convert.ToInt32(Scalar(sql));
+        }
+
+        /// <summary>
+        /// 当天日志中本测试开始后写入的内容（dir 为写日志进程的工作目录，默认本进程）
+        /// </summary>
+        public static string LogSince(long start, string dir = null)
+        {
+            string file = Path.Combine(dir ?? Environment.CurrentDirectory, "Log", DateTime.Now.ToString("yyyy-MM-dd") + ".log");
             if (!File.Exists(file)) return "";
             using (FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
