@@ -114,7 +114,7 @@ namespace PakingVideo_ParkingCharge
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("【计费】计算停车费用异常：" + ex.ToString());
-                return 0;
+                throw;
             }
         }
 
@@ -194,7 +194,7 @@ namespace PakingVideo_ParkingCharge
             catch (Exception ex)
             {
                 LogFile.WriteErrorLogMessage("【计费】" + model_UserCrdtmIn.CarCode + "计算应收费用异常：" + ex.ToString());
-                return GetDueAmount(totalAmount, receivedAmount, reductionCost);
+                throw;
             }
         }
 

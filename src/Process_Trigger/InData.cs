@@ -200,7 +200,7 @@ namespace Rennemex.Parking.Process_Trigger
                                 //场内已停其它车辆
                                 m.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("17.mp3", "25.mp3", "", 0, "", "", "", "", 0, ""));
                             }
-                            if (ValidityDaty > 0 && ValidityDaty <= ModelInfo.LongUserValidReminder)
+                            else if (ValidityDaty > 0 && ValidityDaty <= ModelInfo.LongUserValidReminder)
                             {
                                 //欢迎光临,您的长期车即将到期,请尽快联系管理人员续费
                                 m.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("17.mp3", "20.mp3", "", 0, "", "", "", "", ValidityDaty, ""));
@@ -438,7 +438,7 @@ namespace Rennemex.Parking.Process_Trigger
                     }
                     else if (this.ValidityDaty == -2)
                     {
-                        TwoLineShow = CustomLongUserShowInfo();
+                        ThreeLineShow = CustomLongUserShowInfo();
                     }
                     //储值用户余额显示
                     else if (this.Balance > 0)

@@ -359,6 +359,7 @@ namespace Rennemex.Parking.Process_Trigger
                 string storeValueError = UserAcount.PayFeeByAccount(outUserinfo.ElectronicPayAmount, outUserinfo.NewCarCode);
                 if (!string.IsNullOrEmpty(storeValueError))
                 {
+                    AlertOut("信息提示", outUserinfo.NewCarCode + "储值扣费失败：" + storeValueError);
                     return false;
                 }
 

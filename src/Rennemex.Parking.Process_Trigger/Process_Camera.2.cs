@@ -345,8 +345,9 @@ namespace Rennemex.Parking.Process_Trigger
                     CheckHavePreCount();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Util.LogFile.WriteErrorLogMessage("定时刷新车位异常！" + ex.ToString());
             }
         }
 
@@ -487,8 +488,10 @@ namespace Rennemex.Parking.Process_Trigger
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Util.LogFile.WriteErrorLogMessage("自动抓拍异常，重新启动抓拍线程！" + ex.ToString());
+                new Thread(new ThreadStart(AutoSnapShot)) { IsBackground = true }.Start();
             }
         }
 
@@ -517,9 +520,9 @@ namespace Rennemex.Parking.Process_Trigger
 
                 ProcessInOrOutRecords(modeldouble.channel, model);  //调用关键方法
             }
-            catch
+            catch (Exception ex)
             {
-
+                Util.LogFile.WriteErrorLogMessage("处理手控盒开闸事件异常！" + ex.ToString());
             }
         }
 

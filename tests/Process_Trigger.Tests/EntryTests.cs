@@ -89,5 +89,22 @@ namespace Process_Trigger.Tests
             Assert.Equal(0, InCount("京B30003"));
             Process_Camera.BindDridControlTempWaitInRecordEvent -= wait;
         }
+
+        [Fact]
+        public void 一位多车转临时车_RV150只播一次语音()
+        {
+            TestDb.Reset("INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate) VALUES ('00000001', '张三', '京A54321', 3001, '2026-01-01', '2027-12-31');\n" +
+                "INSERT INTO tc_usercrdtm_in (CarCode, Crdtm, ChannelID, ParkingLotID, ChargeRuleID, GUID) VALUES ('京A12345', now() - interval 1 hour, 1, 1, 3001, 'x')");
+            ConfigInfo.IsRV150PlayVoideType = true;
+            try
+            {
+                long mark = TestDb.LogMark();
+                CameraHelp.Recognize("127.0.0.11", "京A54321");
+                Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("127.0.0.21:5006 播放: 17.mp3，25.mp3")));
+                System.Threading.Thread.Sleep(500);
+                Assert.Single(Regex.Matches(TestDb.LogSince(mark), "127.0.0.21:5006 播放:"));
+            }
+            finally { ConfigInfo.IsRV150PlayVoideType = false; }
+        }
     }
 }

@@ -87,7 +87,8 @@ namespace Process_Trigger.Tests
         [Fact]
         public void 放行分支_长期车与特殊车辆即时开闸_无记录多记录无牌车提示()
         {
-            TestDb.Reset("INSERT INTO tc_usercrdtm_in (CarCode, Crdtm, ChannelID, ParkingLotID, ChargeRuleID, GUID) VALUES ('京B70007', now() - interval 2 hour, 1, 1, 1, 'a'), ('京B70007', now() - interval 1 hour, 1, 1, 1, 'b')");
+            TestDb.Reset("INSERT INTO tc_usercrdtm_in (CarCode, Crdtm, ChannelID, ParkingLotID, ChargeRuleID, GUID) VALUES ('京B70007', now() - interval 2 hour, 1, 1, 1, 'a'), ('京B70007', now() - interval 1 hour, 1, 1, 1, 'b');\n" +
+                "INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate) VALUES ('00000009', '李四', '京C66666', 3999, '2026-01-01', '2027-12-31')");
             EnterBefore("京A12345", 300);
             long mark = TestDb.LogMark();
             Exit("京A12345");
@@ -109,10 +110,29 @@ namespace Process_Trigger.Tests
             CameraHelp.Recognize("127.0.0.12", "京B80008");
             CameraHelp.Recognize("127.0.0.12", "京B70007");
             CameraHelp.Recognize("127.0.0.12", "无车牌");
-            Assert.True(TestDb.Wait(() => seen.Contains("noin 京B80008") && seen.Contains("many 2") && seen.Contains("null")));
+            CameraHelp.Recognize("127.0.0.12", "京C66666");
+            Assert.True(TestDb.Wait(() => seen.Contains("noin 京B80008") && seen.Contains("many 2") && seen.Contains("null") && seen.Contains("noin 京C66666")));
+            //多条场内记录等操作员选择，不记无入场记录的出场异常
+            Assert.Equal(0, TestDb.Count("select count(*) from tc_usercrdtm_out where CarCode='京B70007'"));
             Process_Camera.AlterNoInRecordEvent -= noIn;
             Process_Camera.NullCarCodeAlerEvent -= nullCar;
             Process_Camera.ShowInRecordListEvent -= many;
+        }
+
+        [Fact]
+        public void 计费查询失败_不按0元放行()
+        {
+            TestDb.Reset("INSERT INTO tc_usercrdtm_in (CarCode, Crdtm, ChannelID, ParkingLotID, ChargeRuleID, GUID) VALUES ('京B17171', now() - interval 130 minute, 1, 1, 1, 'f');\nDROP TABLE tc_onedaycharge");
+            ConfigInfo.IsOneDayCharge = true;
+            try
+            {
+                long mark = TestDb.LogMark();
+                CameraHelp.Recognize("127.0.0.12", "京B17171");
+                Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("处理触发记录失败")));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_out_all where CarCode='京B17171'"));
+                Assert.DoesNotContain("道闸命令：开闸，相机：2", TestDb.LogSince(mark));
+            }
+            finally { ConfigInfo.IsOneDayCharge = false; }
         }
     }
 }

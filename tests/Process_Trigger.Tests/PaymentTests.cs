@@ -21,7 +21,7 @@ namespace Process_Trigger.Tests
         public void 手机缴费成功_出场记录与开闸()
         {
             Process_Camera core = TestDb.Reset(string.Format(InTwoHours, "京B88881") + ";\n" +
-                "INSERT INTO tc_cartriggerrecords (CameraID, ChannelID, CarCode, CarImage, TriggerDate, TriggerState, IsLED) VALUES (2, 2, '京B88881', '', now(), 0, 0)");
+                "INSERT INTO tc_cartriggerrecords (CameraID, ChannelID, CarCode, CarImage, TriggerDate, TriggerState, IsLED) VALUES (2, 2, '京B88881', '', now(), 0, 0), (1, 1, '京B99999', '', now() + interval 1 second, 0, 0)");
             DateTime inTime = Convert.ToDateTime(TestDb.Scalar("select Crdtm from tc_usercrdtm_in where CarCode='京B88881'"));
             TestDb.Scalar("INSERT INTO tc_chargerecordinfo (NewCarCode, InTime, ChargeDate, ChargeRuleID, ChannelID, ParkingLotID, ReceivableAmount, PaidAmount, ChargeSource) VALUES ('京B88881', '" + inTime.ToString("yyyy-MM-dd HH:mm:ss") + "', now(), 1, 2, 1, 15, 15, '手机')");
             long mark = TestDb.LogMark();
@@ -53,6 +53,23 @@ namespace Process_Trigger.Tests
         }
 
         [Fact]
+        public void ETC已扣费_支付记录保存失败仍按已支付放行()
+        {
+            Process_Camera core = TestDb.Reset(string.Format(InTwoHours, "京B88889") + ";\n" +
+                "INSERT INTO pb_station (StationNo, StationType, StationIp, Port, ChannelID) VALUES ('E1', 'Y', '127.0.0.32', 8000, 2);\nDROP TABLE tc_etcpay");
+            ConfigInfo.EnableETCPay = true;
+            try
+            {
+                OutUserinfo shown = ExitTests.Exit("京B88889");
+                BoxClient.NextResult = new PayResponse { isSuccess = true, transAmount = 1500 };
+                Assert.True(core.ETC_Charge(shown, 0));
+                core.Sure_Charge(shown);
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B88889'") == 1));
+            }
+            finally { ConfigInfo.EnableETCPay = false; BoxClient.NextResult = null; }
+        }
+
+        [Fact]
         public void 储值扣费_余额足够自动放行并扣减余额()
         {
             TestDb.Reset("INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate, Balance) VALUES ('00000006', '储值', '京B88883', 1, '2026-01-01', '2027-12-31', 20.00);\n" + string.Format(InTwoHours, "京B88883"));
@@ -64,6 +81,16 @@ namespace Process_Trigger.Tests
                 Assert.Equal(5.00m, Convert.ToDecimal(TestDb.Scalar("select Balance from tc_userinfo where CarCode='京B88883'")));
             }
             finally { ConfigInfo.DeductMoneyByAccount = false; }
+        }
+
+        [Fact]
+        public void 储值余额足够_一体屏播报扣费后余额()
+        {
+            TestDb.Reset("INSERT INTO tc_ledinfo (LedName, LedIp, Port, LedNo, LedType, ChannelID, ParkingLotID) VALUES ('出口一体屏', '127.0.0.24', 5005, 1, 4, 2, 1);\n" +
+                "INSERT INTO tc_userinfo (Serial, UserName, CarCode, ChargeRuleID, StartDate, EndDate, Balance) VALUES ('00000007', '储值', '京B88880', 1, '2026-01-01', '2027-12-31', 20.00);\n" + string.Format(InTwoHours, "京B88880"));
+            long mark = TestDb.LogMark();
+            Assert.NotNull(ExitTests.Exit("京B88880"));
+            Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.24:5005 显示: 播报:余额5元")));
         }
 
         [Fact]

@@ -233,9 +233,9 @@ namespace Rennemex.Parking.Process_Trigger
                     }
                     #endregion
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    LogFile.WriteErrorLogMessage("出场上传优财平台参数");
+                    LogFile.WriteErrorLogMessage("出场上传优财平台参数异常" + ex.ToString());
                 }
             }
             #endregion
@@ -339,7 +339,7 @@ namespace Rennemex.Parking.Process_Trigger
                         {
                             var trigger = lstTriggerData.OrderByDescending(t => t.TriggerDate).ToList().Find(t =>
                             {
-                                if (t.IsLED == 0)
+                                if (t.IsLED == 0 && t.CarCode == carCode)
                                     return true;
 
                                 return false;

@@ -156,7 +156,7 @@ namespace Rennemex.Parking.Process_Trigger
             //无牌车算费
             if (outUserinfo.NewCarCode == "无车牌")
             {
-                if (outUserinfo.Result.imagePath != "" || outUserinfo.Result.imagePath != null)
+                if (!string.IsNullOrEmpty(outUserinfo.Result.imagePath))
                 {
                     SetOut_FeaturesCode_Param(true, outUserinfo.Result.FeaturesCode, outUserinfo.TriggerCamerabychannel.CameraBrandType);
                     if (outUserinfo.Result.FeaturesCode != null)
@@ -199,7 +199,7 @@ namespace Rennemex.Parking.Process_Trigger
                 else
                 {
                     //展示多条场内记录
-                    if (!JugeIsLongUserNoInRecord(outUserinfo))
+                    if (!JugeIsLongUserNoInRecord(outUserinfo, false))
                     {
                         ShowInRecordList(outUserinfo, modelList);
                     }
@@ -245,7 +245,7 @@ namespace Rennemex.Parking.Process_Trigger
             }
         }
 
-        private bool JugeIsLongUserNoInRecord(OutUserinfo outUserinfo)
+        private bool JugeIsLongUserNoInRecord(OutUserinfo outUserinfo, bool isNoInRecord = true)
         {
             //是否允许长期车无入场记录放行
             if (outUserinfo.IsLongUser && ConfigInfo.IsLongUserAutoOpen)
@@ -263,7 +263,7 @@ namespace Rennemex.Parking.Process_Trigger
                     JiSCost.GetHolidayIndex(TableDataCache.AllHolidayinfoList, outUserinfo.ChargeRuleID, ref holidaysID, ref holidayStep);
 
                     //未到有效期无法自动放行
-                    if (chargeRule.ChargeRuleDescribe != "行呗月租收费规则" && !ConfigInfo.IsNoChargeLongUserAlter && (chargeRule.ChildRuleID == -1 || chargeRule.ChildRuleID == 0) && !outUserinfo.IsValidity && holidaysID == 0 && holidayStep == 0)
+                    if (chargeRule != null && chargeRule.ChargeRuleDescribe != "行呗月租收费规则" && !ConfigInfo.IsNoChargeLongUserAlter && (chargeRule.ChildRuleID == -1 || chargeRule.ChildRuleID == 0) && !outUserinfo.IsValidity && holidaysID == 0 && holidayStep == 0)
                     {
                         outUserinfo.IsAutoOpen = true;
                         outUserinfo.IsLongUser = true;
@@ -289,6 +289,9 @@ namespace Rennemex.Parking.Process_Trigger
                     AlertOut("信息提示", outUserinfo.NewCarCode + outUserinfo.Remark);
                 }
             }
+            //多条场内记录由操作员选择，不按无入场记录处理
+            if (!isNoInRecord)
+                return false;
             outUserinfo.ShowLedAndVideo("请联系工作人员");
             //无入场记录
             AddCrdtmout(outUserinfo);

@@ -188,9 +188,9 @@ namespace Rennemex.Parking.Process_Trigger
                 LogFile.WriteLogMessage("InvokeRequired处理,结束判断双相机....");
                 Process_TriggerRecords(result);
             }
-            catch
+            catch (Exception ex)
             {
-
+                LogFile.WriteErrorLogMessage("相机触发识别处理异常：" + ex.ToString());
             }
         }
 

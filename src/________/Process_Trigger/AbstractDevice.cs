@@ -554,14 +554,18 @@ namespace Rennemex.Parking.Process_Trigger
                     }
                 }
                 //从下面的代码开始要加锁，否则led屏显示会不同步
-                if (lockLeds.FindAll(p => p.LedIp == modeLed.LedIp).Count <= 0)
+                tc_ledinfo t;
+                lock (lockLeds)
                 {
-                    lockLeds.Add(modeLed);//增加到数组中
+                    if (lockLeds.FindAll(p => p.LedIp == modeLed.LedIp).Count <= 0)
+                    {
+                        lockLeds.Add(modeLed);//增加到数组中
+                    }
+                    t = lockLeds.Find(i => i.LedIp == modeLed.LedIp);
                 }
                 bool isLock = false;
                 try
                 {
-                    tc_ledinfo t = lockLeds.Find(i => i.LedIp == modeLed.LedIp);
                     System.Threading.Monitor.Enter(t, ref isLock);
                     if(!string.IsNullOrEmpty(ledMsg))
                     {
@@ -599,7 +603,7 @@ namespace Rennemex.Parking.Process_Trigger
                 finally
                 {
                     if (isLock)
-                        System.Threading.Monitor.Exit(lockLeds.Find(i => i.LedIp == modeLed.LedIp));
+                        System.Threading.Monitor.Exit(t);
                 }
             }
             else

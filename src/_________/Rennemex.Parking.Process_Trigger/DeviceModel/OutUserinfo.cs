@@ -448,7 +448,8 @@ namespace Rennemex.Parking.Process_Trigger
                                     if (Userinfo.Balance >= PaidAmount)
                                     {
                                         sendStr += Socket_SendLedMessage.GetBalanceInfo(Userinfo.Balance - PaidAmount);
-                                        return;
+                                        Socket_SendLedMessage.SendClientMessage(StringToByte.strToToHexByte(sendStr), model.LedIp, model.Port);
+                                        continue;
                                     }
                                     else
                                     {

@@ -101,7 +101,16 @@ namespace Rennemex.Parking.Process_Trigger
                         vehplateNo = request.vehplateNo // 车牌号存新车牌 
                     };
 
-                    if (new ACS_Parking.BLL.tc_etcpay().Add(_ETCPay))
+                    bool isAdd = false;
+                    try
+                    {
+                        isAdd = new ACS_Parking.BLL.tc_etcpay().Add(_ETCPay);
+                    }
+                    catch (Exception ex)
+                    {
+                        Util.LogFile.WriteErrorLogMessage(outUserinfo.NewCarCode + " 添加ETC支付记录[异常]:" + ex);
+                    }
+                    if (isAdd)
                     {
                         message = message + ";" + outUserinfo.NewCarCode + " 添加ETC支付记录[成功]";
                     }
