@@ -73,23 +73,23 @@ namespace ACS_Parking.Model
         /// <summary>
         /// 扩展信息对象（由Remark解析）
         /// </summary>
-        public tc_channel_RemarkJeson RemarkJesonClass
+        public tc_channel_RemarkJson RemarkJsonClass
         {
             get
             {
-                tc_channel_RemarkJeson obj = null;
+                tc_channel_RemarkJson obj = null;
                 if (!string.IsNullOrEmpty(Remark))
                 {
                     try
                     {
-                        obj = JsonConvert.DeserializeObject<tc_channel_RemarkJeson>(Remark);
+                        obj = JsonConvert.DeserializeObject<tc_channel_RemarkJson>(Remark);
                     }
                     catch (Exception ex)
                     {
                         LogFile.WriteErrorLogMessage("通道扩展信息解析失败，通道编号：" + ChannelID + "，" + ex.Message);
                     }
                 }
-                return obj ?? new tc_channel_RemarkJeson();
+                return obj ?? new tc_channel_RemarkJson();
             }
         }
     }

@@ -143,16 +143,16 @@ namespace Rennemex.Parking.Process_Trigger
         /// <summary>
         /// 调用服务发送 LED计费屏
         /// </summary>
-        /// <param name="SendLedDate"></param>
-        public void JudeIsSendLedMessageByService(AbstractDevice SendLedDate)
+        /// <param name="device"></param>
+        public void JudeIsSendLedMessageByService(AbstractDevice device)
         {
           if (ConfigInfo.IsBillingService)
             {
-              new Thread(BillingService.SendLedMessageByService ) { IsBackground = true }.Start(SendLedDate);
+              new Thread(BillingService.SendLedMessageByService ) { IsBackground = true }.Start(device);
             }
           else
           {
-              SendLedDate.SendLedMessageInfo();
+              device.SendLedMessageInfo();
           }
         }
     
@@ -479,7 +479,7 @@ namespace Rennemex.Parking.Process_Trigger
                     
                 }
                 string CarCodeLedInfo = string.Empty;
-                int ei = 0;
+                int chargeRuleID = 0;
                 int MessageShowTime = GetMessageShowTime();
                 List<tc_usercrdtm_in> crdtm_in_list = null;
                 ACS_Parking.BLL.pb_dictype bll_dictype = new ACS_Parking.BLL.pb_dictype();
@@ -511,7 +511,7 @@ namespace Rennemex.Parking.Process_Trigger
                             }
 
                             //长期车内部1X4显示临时车信息
-                            if (GateClass.LongUerInTempUserCharge(NewCarCode, ref ei))
+                            if (GateClass.LongUerInTempUserCharge(NewCarCode, ref chargeRuleID))
                             {
                                 if (Userinfo != null)
                                 {
@@ -554,19 +554,19 @@ namespace Rennemex.Parking.Process_Trigger
                     }
                 }
                 //从下面的代码开始要加锁，否则led屏显示会不同步
-                tc_ledinfo t;
+                tc_ledinfo ledLock;
                 lock (lockLeds)
                 {
                     if (lockLeds.FindAll(p => p.LedIp == modeLed.LedIp).Count <= 0)
                     {
                         lockLeds.Add(modeLed);//增加到数组中
                     }
-                    t = lockLeds.Find(i => i.LedIp == modeLed.LedIp);
+                    ledLock = lockLeds.Find(i => i.LedIp == modeLed.LedIp);
                 }
                 bool isLock = false;
                 try
                 {
-                    System.Threading.Monitor.Enter(t, ref isLock);
+                    System.Threading.Monitor.Enter(ledLock, ref isLock);
                     if(!string.IsNullOrEmpty(ledMsg))
                     {
                         Send_LedInfo(modeLed, ledMsg, MessageShowTime);
@@ -603,7 +603,7 @@ namespace Rennemex.Parking.Process_Trigger
                 finally
                 {
                     if (isLock)
-                        System.Threading.Monitor.Exit(t);
+                        System.Threading.Monitor.Exit(ledLock);
                 }
             }
             else

@@ -291,11 +291,11 @@ namespace Rennemex.Parking.Process_Trigger
                 string msg = station.StationType + "@" + station.StationNo + "@" + str1 + "@" + str2;
                 //发送到小票机间接获取到显示屏
                 Send_TicketBoxTcpService service = new Send_TicketBoxTcpService();
-                Thread thDeviceClearPortForPaper = new Thread(service.Send_TicketLedCarCode)
+                Thread thSendTicketLedCarCode = new Thread(service.Send_TicketLedCarCode)
                 {
                     IsBackground = true
                 };
-                thDeviceClearPortForPaper.Start(msg);
+                thSendTicketLedCarCode.Start(msg);
             }
         }
         #endregion
@@ -510,8 +510,8 @@ namespace Rennemex.Parking.Process_Trigger
                 #region 用于通知服务端从新写入列表缓存
                 if (ConfigInfo.IsOnline)
                 {
-                    Send_ServiceMessage ConectServive = new Send_ServiceMessage();
-                    Thread thUpdateTableCacle = new Thread(ConectServive.UpdateTableCacle)
+                    Send_ServiceMessage serviceMessage = new Send_ServiceMessage();
+                    Thread thUpdateTableCacle = new Thread(serviceMessage.UpdateTableCacle)
                     {
                         IsBackground = true
                     };

@@ -507,18 +507,18 @@ namespace Rennemex.Parking.Process_Trigger
                             LogFile.WriteLogMessage("条屏不在线，IP：" + model.LedIp + "条屏名称：" + model.LedName);
                             continue;
                         }
-                        string strIP = model.LedIp;
-                        int strPort = model.Port + 1;
+                        string ledIp = model.LedIp;
+                        int ledPort = model.Port + 1;
 
                         if (IsOpenDeviceInfo)
                         {
 
                             if (ValidityDaty > 0 && ValidityDaty <= ConfigInfo.LongUserValidReminder)
                             {
-                                rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("19.mp3", "20.mp3", "", 0, "", "", "", "", ValidityDaty, ""));
+                                rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("19.mp3", "20.mp3", "", 0, "", "", "", "", ValidityDaty, ""));
                             }
                             else
-                                rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("19.mp3", "", "", 0, "", "", "", "", 0, ""));
+                                rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("19.mp3", "", "", 0, "", "", "", "", 0, ""));
                         }
                         else
                         {
@@ -528,31 +528,31 @@ namespace Rennemex.Parking.Process_Trigger
                                 {
                                     if (Userinfo.Balance >= PaidAmount)
                                     {
-                                        rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("23.mp3", "", "", Userinfo.Balance - PaidAmount, "", "", "", "", 0,""));
+                                        rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("23.mp3", "", "", Userinfo.Balance - PaidAmount, "", "", "", "", 0,""));
                                     }
                                     else
                                     {
-                                        rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("24.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
+                                        rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("24.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
                                     }
                                 }
                                 else if (IsPlayLongUserAlter)
                                 {
-                                    rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("25.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
+                                    rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("25.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
                                 }
                                 else if (ValidityDaty == -1)
                                 {
-                                    rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("28.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
+                                    rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("28.mp3", "18.mp3", "", PaidAmount, "", "", "", "", 0, ""));
                                 }
                                 else
-                                    rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("18.mp3", "", "", PaidAmount, "", "", "", "", 0, ""));
+                                    rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList("18.mp3", "", "", PaidAmount, "", "", "", "", 0, ""));
                             }
                             else if ("无车牌".Equals(NewCarCode))
                             {
-                                rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList(Socket_SendLedMessage.GetPlayVoide("请稍候", false) + ".mp3", "", "", 0, "", "", "", "", 0, ""));
+                                rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList(Socket_SendLedMessage.GetPlayVoide("请稍候", false) + ".mp3", "", "", 0, "", "", "", "", 0, ""));
                             }
                             else if (!string.IsNullOrEmpty(ledMsg))
                             {
-                                rv150PlayVideo.RV150PlayVoide(strIP, strPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList(Socket_SendLedMessage.GetPlayVoide(ledMsg, false) + ".mp3", "", "", 0, "", "", "", "", 0, ""));
+                                rv150PlayVideo.RV150PlayVoide(ledIp, ledPort, Send_RV150PlayVoideMessage.GetPlayVoidPathList(Socket_SendLedMessage.GetPlayVoide(ledMsg, false) + ".mp3", "", "", 0, "", "", "", "", 0, ""));
                             }
                         }
                     }
@@ -631,8 +631,8 @@ namespace Rennemex.Parking.Process_Trigger
             try
             {
                 
-                var chargeRuleId = ChargeRuleID > 1000;
-                if (chargeRuleId)
+                var isLongUserRule = ChargeRuleID > 1000;
+                if (isLongUserRule)
                 {
                     if (ValidityDaty == -1)
                     {
@@ -665,14 +665,14 @@ namespace Rennemex.Parking.Process_Trigger
                 {
                      twoLineShow = GetCustomLineValue(ConfigInfo.Led_CustomOutCostShowInfo);
                 }
-                if (StopTime == "0秒" && chargeRuleId)
+                if (StopTime == "0秒" && isLongUserRule)
                 {
                     
                     threeLineShow = GetCustomLineValue(ConfigInfo.Led_CustomLongUserAutoDepartureShowInfo);
                 }
                 else
                 {
-                    if (chargeRuleId)
+                    if (isLongUserRule)
                     {
                         if (Balance > 0)
                         {
@@ -781,8 +781,8 @@ namespace Rennemex.Parking.Process_Trigger
             {
                 OneLineCarCode = OneLineCarCode + GetCustomLineValue(ConfigInfo.Led_CustomOutStopTimeShowInfo);
 
-                var chargeRuleId = ChargeRuleID > 1000;
-                if (chargeRuleId)
+                var isLongUserRule = ChargeRuleID > 1000;
+                if (isLongUserRule)
                 {
                     if (ValidityDaty == -1)
                     {
@@ -843,9 +843,9 @@ namespace Rennemex.Parking.Process_Trigger
             try
             {
                 OneLineCarCode = OneLineCarCode + GetCustomLineValue(ConfigInfo.Led_CustomOutStopTimeShowInfo);
-                var chargeRuleId = ChargeRuleID > 1000;
+                var isLongUserRule = ChargeRuleID > 1000;
 
-                if (chargeRuleId)
+                if (isLongUserRule)
                 {
                     if (ValidityDaty == -1)
                     {
@@ -887,7 +887,7 @@ namespace Rennemex.Parking.Process_Trigger
                 }
                 else
                 {
-                    if (chargeRuleId)
+                    if (isLongUserRule)
                     {
                         if (Balance > 0)
                         {
@@ -984,8 +984,8 @@ namespace Rennemex.Parking.Process_Trigger
         /// </summary>
         public void GetIsLongUserCarCodeAlterAgain()
         {
-            int l = 0;
-            if (Userinfo != null && GateClass.LongUerInTempUserCharge(NewCarCode, ref l) && ConfigInfo.IsLongUserCarCodeAlter)
+            int chargeRuleID = 0;
+            if (Userinfo != null && GateClass.LongUerInTempUserCharge(NewCarCode, ref chargeRuleID) && ConfigInfo.IsLongUserCarCodeAlter)
             {
 
                 IsLongUserToTemp = true;

@@ -33,9 +33,9 @@ namespace Rennemex.Parking.Process_Trigger
                 }
                 LogFile.WriteLogMessage("【进场】" + inData.NewCarCode + "开始添加进出记录");
                 string guid = ConfigInfo.GetGUID();
-                var cc = bll_crdtmIn.GetModelByCarCode(inData.NewCarCode);
-                if (cc != null)
-                    guid = cc.GUID;
+                var modelIn = bll_crdtmIn.GetModelByCarCode(inData.NewCarCode);
+                if (modelIn != null)
+                    guid = modelIn.GUID;
                 CarInOutRecords.Save_CarInOrOutRecordByCarCode(inData.ChannelID, Convert.ToInt32(inData.TriggerCamerabychannel.ParkingLotID), inData.NewCarCode, inData.Result.secondCarCode, inData.CurrentTime, 0, inData.Result.imagePath, inData.ChargeRuleID, guid, inData.Result.CarType, inData.Result.CarColor, inData.Result.Plate_Color, inData.Result.CarBrand, inData.Serial, "");
                 LogFile.WriteLogMessage("【进场】" + inData.NewCarCode + "结束添加进出记录");
                 LogFile.WriteLogMessage("【进场】" + inData.NewCarCode + "开始添加辅通道进场场内记录");
@@ -108,13 +108,13 @@ namespace Rennemex.Parking.Process_Trigger
                     if (JudgePursue(CarCode, InTime))
                     {
                         //获取追缴的出场记录
-                        ACS_Parking.BLL.tc_out_all ooll = new ACS_Parking.BLL.tc_out_all();
-                        var outModel = ooll.GetModelByWhere(string.Format(" GUID='{0}' ", (GUID ?? string.Empty).Replace("'", "''")));
+                        ACS_Parking.BLL.tc_out_all bll_outAll = new ACS_Parking.BLL.tc_out_all();
+                        var outModel = bll_outAll.GetModelByWhere(string.Format(" GUID='{0}' ", (GUID ?? string.Empty).Replace("'", "''")));
                         if (outModel != null)
                         {
                             //标记追缴记录
                             outModel.IsArrearsCar = true;
-                            ooll.Update(outModel);
+                            bll_outAll.Update(outModel);
                         }
                     }
                 });

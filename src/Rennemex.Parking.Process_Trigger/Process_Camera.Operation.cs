@@ -625,11 +625,11 @@ namespace Rennemex.Parking.Process_Trigger
                                 platecolor = modelOutUserInfo.Result.Plate_Color;
                                 carBrand = modelOutUserInfo.Result.CarBrand;
                             }
-                            int amount_type = 0;
+                            int recordID = 0;
                             ACS_Parking.Commons.CarInOutRecords.Save_CarInOrOutRecordByCarCode(modelOutUserInfo.ChannelID, modelOutUserInfo.ParkingLotInfoID,
                                 modelOutUserInfo.NewCarCode, modelOutUserInfo.CarCode2, modelOutUserInfo.CurrentTime, 1,
                                 modelOutUserInfo.OutImagePath, modelOutUserInfo.ChargeRuleID, modelOutUserInfo.InGuid,
-                                carType, carColor, platecolor, carBrand, modelOutUserInfo.Result.Reliability, out amount_type, modelOutUserInfo.Serial, modelOutUserInfo.Result);
+                                carType, carColor, platecolor, carBrand, modelOutUserInfo.Result.Reliability, out recordID, modelOutUserInfo.Serial, modelOutUserInfo.Result);
 
                             //从信用卡内外转记录表中删除
                             bll_incrdtm.Delete(modelOutUserInfo.model_UserCrdtmIn.RecordID);
@@ -673,7 +673,7 @@ namespace Rennemex.Parking.Process_Trigger
                 if (cameraBrandType == 1)
                 {
                     Util.LogFile.WriteLogMessage("RV140开始查询是否紧急关...");
-                    ALARM_CONTROL[] DoControl = camera_dahua.QueryQueryIOControlState(cameraID.ToString());
+                    ALARM_CONTROL[] DoControl = camera_dahua.QueryIOControlState(cameraID.ToString());
                     if (DoControl[1].state == 1)
                     {
                         AlertIn("信息提示", "道闸处于紧急状态，无法开闸");

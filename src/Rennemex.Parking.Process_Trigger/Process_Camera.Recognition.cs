@@ -311,9 +311,9 @@ namespace Rennemex.Parking.Process_Trigger
             //对触发进场数据正确性判断
             if (!Judge_TriggerRecord(inData)) return;
             LogFile.WriteLogMessage(inData.NewCarCode + "【进场】开始判断主辅通道....");
-            bool isMainChannel = GateClass.IsAuxiliaryChannelInOrOut(inData.TriggerCamerabychannel.ParkingLotID.Value, TableDataCache.AllParkinglotinfoList, ref inData.ParkingLotInfo);
+            bool isAuxiliaryChannel = GateClass.IsAuxiliaryChannelInOrOut(inData.TriggerCamerabychannel.ParkingLotID.Value, TableDataCache.AllParkinglotinfoList, ref inData.ParkingLotInfo);
             LogFile.WriteLogMessage(inData.NewCarCode + "【进场】结束判断主辅通道....");
-            if (!isMainChannel)//主通道处理
+            if (!isAuxiliaryChannel)//主通道处理
             {
                 LogFile.WriteLogMessage(inData.NewCarCode + "【进场】开始判断是否公检法....");
                 //判断是否是公检法
@@ -381,7 +381,7 @@ namespace Rennemex.Parking.Process_Trigger
                 if (isCanIn)
                 {
 
-                    Process_InRecord_Alow_Auxiliary_In(inData);
+                    Process_InRecord_Allow_Auxiliary_In(inData);
                 }
                 else
                 {
@@ -414,16 +414,16 @@ namespace Rennemex.Parking.Process_Trigger
         /// <param name="inData">入场参数</param>
         private void Process_InRecord_Allow_Main_In(InData inData)
         {
-            Process_InRecord_Alow_In(inData, true);
+            Process_InRecord_Allow_In(inData, true);
         }
 
         /// <summary>
         /// 辅场可以进场处理逻辑
         /// </summary>
         /// <param name="inData">入场参数</param>
-        private void Process_InRecord_Alow_Auxiliary_In(InData inData)
+        private void Process_InRecord_Allow_Auxiliary_In(InData inData)
         {
-            Process_InRecord_Alow_In(inData, false);
+            Process_InRecord_Allow_In(inData, false);
         }
 
 
@@ -433,7 +433,7 @@ namespace Rennemex.Parking.Process_Trigger
         /// </summary>
         /// <param name="inData"></param>
         /// <param name="isMainChannel"></param>
-        private void Process_InRecord_Alow_In(InData inData, bool isMainChannel)
+        private void Process_InRecord_Allow_In(InData inData, bool isMainChannel)
         {
             LogFile.WriteLogMessage("【进场】" + inData.NewCarCode + "*************启动开闸线程88888888***********");
 

@@ -223,13 +223,13 @@ namespace Rennemex.Parking.Process_Trigger
                     if (ConfigInfo.IsServer)
                     {
                         Send_YouCaiServerMseeage server = new Send_YouCaiServerMseeage();
-                        Thread thSend_ModifyAllowance = new Thread(new ParameterizedThreadStart(server.SendParkingMessage)) { IsBackground = true };
-                        thSend_ModifyAllowance.Start(sendData);
+                        Thread thSendParkingMessage = new Thread(new ParameterizedThreadStart(server.SendParkingMessage)) { IsBackground = true };
+                        thSendParkingMessage.Start(sendData);
                     }
                     else
                     {
-                        Thread thSend_ModifyAllowance = new Thread(new ParameterizedThreadStart(send.UploadInOutRecordsToYouCaiService)) { IsBackground = true };
-                        thSend_ModifyAllowance.Start(sendData);
+                        Thread thSendParkingMessage = new Thread(new ParameterizedThreadStart(send.UploadInOutRecordsToYouCaiService)) { IsBackground = true };
+                        thSendParkingMessage.Start(sendData);
                     }
                     #endregion
                 }
@@ -268,8 +268,8 @@ namespace Rennemex.Parking.Process_Trigger
                     ACS_Parking.BLL.tc_longusertocasualuser longuser = new ACS_Parking.BLL.tc_longusertocasualuser();
                     if (longuser.Is_ExistByCarCode(outUserinfo.NewCarCode, outUserinfo.InTime) || outUserinfo.ChargeRuleID > 1000)
                     {
-                        bool falg = longuser.DeleteByCarCodeInTime(outUserinfo.NewCarCode, outUserinfo.InTime);
-                        LogFile.WriteLogMessage("【出场】删除一位多车用户信息，车牌号：" + outUserinfo.NewCarCode + " 进场时间：" + outUserinfo.InTime + "是否成功：" + falg);
+                        bool isDeleted = longuser.DeleteByCarCodeInTime(outUserinfo.NewCarCode, outUserinfo.InTime);
+                        LogFile.WriteLogMessage("【出场】删除一位多车用户信息，车牌号：" + outUserinfo.NewCarCode + " 进场时间：" + outUserinfo.InTime + "是否成功：" + isDeleted);
                     }
                     Util.LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 结束判断一位多车");
                 }
@@ -460,7 +460,7 @@ namespace Rennemex.Parking.Process_Trigger
             {
                 foreach (var model in lstChannel)
                 {
-                    if (model.RemarkJesonClass.MainChannelId == channelID)
+                    if (model.RemarkJsonClass.MainChannelId == channelID)
                     {
                         var parkingLot = TableDataCache.AllParkinglotinfoList.Find(b => b.ParentId == 0);
                         if (parkingLot != null && parkingLot.RecordId == model.ParkingLotID)

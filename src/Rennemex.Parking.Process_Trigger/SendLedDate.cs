@@ -256,17 +256,17 @@ namespace Rennemex.Parking.Process_Trigger
                             sendLedMessage = Socket_SendLedMessage.GetHexStringDate(strMessage, 1) + Socket_SendLedMessage.SetShowModelHex(0, 1, ConfigInfo.LedPepColor);
                         }
                         //发送消息
-                        bool bo = Socket_SendLedMessage.SendClientMessage(StringToByte.strToToHexByte(sendLedMessage), item.LedIp, item.Port);
-                        LogFile.WriteLogMessage("刷新余位条屏数字" + PreCount + "，返回值：" + bo);
+                        bool isSent = Socket_SendLedMessage.SendClientMessage(StringToByte.strToToHexByte(sendLedMessage), item.LedIp, item.Port);
+                        LogFile.WriteLogMessage("刷新余位条屏数字" + PreCount + "，返回值：" + isSent);
                         //如果发送失败  重新刷新3次
-                        if (bo == false)
+                        if (isSent == false)
                         {
                             for (int j = 0; j < 3; j++)
                             {
                                 //发送消息
-                                bo = Socket_SendLedMessage.SendClientMessage(StringToByte.strToToHexByte(sendLedMessage), item.LedIp, item.Port);
-                                LogFile.WriteLogMessage("重新刷新余位条屏数字" + PreCount + "，返回值：" + bo);
-                                if (bo == true)
+                                isSent = Socket_SendLedMessage.SendClientMessage(StringToByte.strToToHexByte(sendLedMessage), item.LedIp, item.Port);
+                                LogFile.WriteLogMessage("重新刷新余位条屏数字" + PreCount + "，返回值：" + isSent);
+                                if (isSent == true)
                                 {
                                     break;
                                 }

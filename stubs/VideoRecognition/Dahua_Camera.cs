@@ -30,7 +30,7 @@ namespace ACS_Parking.Commons.VideoRecognition
         /// </summary>
         /// <param name="cameraID">相机编号</param>
         /// <returns>IO状态数组</returns>
-        public ALARM_CONTROL[] QueryQueryIOControlState(string cameraID)
+        public ALARM_CONTROL[] QueryIOControlState(string cameraID)
         {
             int doValue = 1;
             bool isUrgent = CheckGateStateIsUrgent(cameraID, OpenGateType.Remote, ref doValue);
