@@ -515,7 +515,6 @@ namespace Rennemex.Parking.Process_Trigger
                             {
                                 if (Userinfo != null)
                                 {
-                                    ACS_Parking.BLL.tc_usercrdtm_in crdtm_in = new ACS_Parking.BLL.tc_usercrdtm_in();
                                     crdtm_in_list = GateClass.GetLongUserCrdtm_in_List(Userinfo);
                                 }
                                 string sInfo = "";

@@ -275,7 +275,7 @@ namespace Rennemex.Parking.Process_Trigger
         /// <returns></returns>
         public bool IsAuxiliaryChannelInOrOut()
         {
-            return GateClass.IsAuxiliaryChannelInOrOut((int)ParkingLotInfoID, TableDataCache.AllParkinglotinfoList, ref ParkingLotInfo);
+            return GateClass.IsAuxiliaryChannelInOrOut(ParkingLotInfoID, TableDataCache.AllParkinglotinfoList, ref ParkingLotInfo);
         }
 
         /// <summary>

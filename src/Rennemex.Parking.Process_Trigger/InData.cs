@@ -568,8 +568,7 @@ namespace Rennemex.Parking.Process_Trigger
 
         public override AbstractDevice DeepCopy()
         {
-            InData result = DeepCopyHelper.DeepCopyWithXmlSerializer(this);
-            return result;
+            return DeepCopyHelper.DeepCopyWithXmlSerializer(this);
         }
 
     }

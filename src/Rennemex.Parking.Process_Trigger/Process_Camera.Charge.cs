@@ -15,7 +15,6 @@ using RFInterfaceLib;
 using RFInterfaceModel;
 using Parking_UploadDataToYouCaiService;
 using SuTongETCLib;
-using tc_chargerecordinfo = ACS_Parking.Model.tc_chargerecordinfo;
 using CommonData = ACS_Parking.Commons.CommonData;
 
 namespace Rennemex.Parking.Process_Trigger
@@ -187,7 +186,7 @@ namespace Rennemex.Parking.Process_Trigger
                         CommonData.CarChargeType.Free, outUserinfo.Result.imagePath,
                         outUserinfo.currentReceivedAmount, outUserinfo.currentUsedReceivedAmount,
                         outUserinfo.IsLongUser ? 1 : 0, outUserinfo.lstMallConsumerReliefModel, outUserinfo.ListChargeTime, outUserinfo.model_UserCrdtmIn.ImagePath, outUserinfo.model_UserCrdtmIn.ChannelID
-                        , outUserinfo.InChannelName, outUserinfo.model_UserCrdtmIn.ParkingLotID, (List<tc_chargerecordinfo>)null, outUserinfo.IsNeedPursue, outUserinfo.lstArrearData, "");
+                        , outUserinfo.InChannelName, outUserinfo.model_UserCrdtmIn.ParkingLotID, null, outUserinfo.IsNeedPursue, outUserinfo.lstArrearData, "");
                     chargeData.featuresCode = outUserinfo.Result != null ? outUserinfo.Result.FeaturesCode : "";
                     chargeData.cashChargeRecordID = outUserinfo.ChargeClassModelEx != null ? outUserinfo.ChargeClassModelEx.BusinessId : 0;
                     SendCarChargeData(chargeData);
@@ -389,8 +388,7 @@ namespace Rennemex.Parking.Process_Trigger
                 ChargeReleaseAler(outUserinfo);
                 SendDataToYouCai(outUserinfo);
 
-                OutUserinfo copyUserInfo = Util.DeepCopyHelper.DeepCopyWithXmlSerializer<OutUserinfo>(outUserinfo);
-                ProcessOtherChannel(copyUserInfo);
+                ProcessOtherChannel(Util.DeepCopyHelper.DeepCopyWithXmlSerializer(outUserinfo));
 
                 #region **********清空控件信息**********
                 LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + "开始清空控件信息...");
@@ -512,7 +510,7 @@ namespace Rennemex.Parking.Process_Trigger
                 {
                     if (outUserinfo.ReliefOnline != null)
                     {
-                        ((DisCountBarCodeAbstractClass)outUserinfo.ReliefOnline).SaveJMRecord(outUserinfo.CurrentTime, outUserinfo.ChargeClassModelEx.BusinessId, 0);
+                        outUserinfo.ReliefOnline.SaveJMRecord(outUserinfo.CurrentTime, outUserinfo.ChargeClassModelEx.BusinessId, 0);
                     }
                 }
                 LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 结束添加减免记录");

@@ -134,8 +134,7 @@ namespace Rennemex.Parking.Process_Trigger
                 if (JudeIsMainChannelId(outUserinfo.TriggerCamerabychannel.ChannelID))
                 {
                     ProcessAuxiliaryOutData(outUserinfo);
-                    OutUserinfo OutUserinfo = Util.DeepCopyHelper.DeepCopyWithXmlSerializer<OutUserinfo>(outUserinfo);
-                    ProcessOtherChannel(OutUserinfo);
+                    ProcessOtherChannel(Util.DeepCopyHelper.DeepCopyWithXmlSerializer(outUserinfo));
                     return;
                 }//辅通道直接出，通道管制
                 else if (ConfigInfo.IsAuxiliaryOutAirectly && JudgeCarOut(outUserinfo) && (!ConfigInfo.AuxiliaryOutJugeCarcode || outUserinfo.NewCarCode != "无车牌"))
@@ -143,8 +142,7 @@ namespace Rennemex.Parking.Process_Trigger
                     outUserinfo.Process_DeviceInfo();
                     ProcessAuxiliaryOutData(outUserinfo);
                     outUserinfo.ShowLedAndVideo("");
-                    OutUserinfo OutUserinfo = Util.DeepCopyHelper.DeepCopyWithXmlSerializer<OutUserinfo>(outUserinfo);
-                    ProcessOtherChannel(OutUserinfo);
+                    ProcessOtherChannel(Util.DeepCopyHelper.DeepCopyWithXmlSerializer(outUserinfo));
                     return;
                 }
             }

@@ -34,8 +34,7 @@ namespace Rennemex.Parking.Process_Trigger
             if (!DicResultInfo.ContainsKey(ResultInfo.cameraip))
             {
                 //加入相机及识识别时间记录
-                CameraResult model = ResultInfo;
-                DicResultInfo[ResultInfo.cameraip] = model;
+                DicResultInfo[ResultInfo.cameraip] = ResultInfo;
             }
             else
             {
@@ -157,7 +156,7 @@ namespace Rennemex.Parking.Process_Trigger
                     if (flagString == "1")
                     {
                         LogFile.WriteLogMessage("长期用户远距离卡片模式修改抓拍车辆图片路径");
-                        bool IsOneMinuteSecord = CarInOutRecords.IsExistOneMinuteRecord(Convert.ToInt32(baseData.TriggerCamerabychannel.ParkingLotID), baseData.NewCarCode, baseData.Result.imagePath, baseData.TriggerCamerabychannel.InOrOut.ToString());
+                        CarInOutRecords.IsExistOneMinuteRecord(Convert.ToInt32(baseData.TriggerCamerabychannel.ParkingLotID), baseData.NewCarCode, baseData.Result.imagePath, baseData.TriggerCamerabychannel.InOrOut.ToString());
                     }
                 }
 
@@ -183,7 +182,7 @@ namespace Rennemex.Parking.Process_Trigger
                 }
                 if (triggerMode == 3)
                 {
-                    if (!Process_CarCodeAndSerial("", baseData.TriggerCamerabychannel.CameraID.ToString(), baseData.NewCarCode, "", baseData.TriggerCamerabychannel.InOrOut.ToString(), baseData.Result.imagePath, Convert.ToInt32(baseData.TriggerCamerabychannel.ChannelID)))
+                    if (!Process_CarCodeAndSerial("", baseData.TriggerCamerabychannel.CameraID.ToString(), baseData.NewCarCode, "", baseData.TriggerCamerabychannel.InOrOut.ToString(), baseData.Result.imagePath, baseData.TriggerCamerabychannel.ChannelID))
                     {
                         AlertIn("信息提示", "车牌和卡模式，卡片未处理，车牌识别:" + baseData.NewCarCode + ",不处理...");
                         flag = false;
@@ -221,7 +220,7 @@ namespace Rennemex.Parking.Process_Trigger
                         if (in_model != null)
                         {
                             in_model.ImagePath = ImagePath;
-                            bool flag_Update = bll_crdtmIn.Update(in_model);
+                            bll_crdtmIn.Update(in_model);
                         }
                     }
                     flag = true;
@@ -700,7 +699,7 @@ namespace Rennemex.Parking.Process_Trigger
             {
                 if (DicDoubleCamera.ContainsKey(channelID))
                 {
-                    ret = DicDoubleCamera[channelID].modelCamera1.CameraType == 1 ? false : true;
+                    ret = DicDoubleCamera[channelID].modelCamera1.CameraType != 1;
                 }
             }catch(Exception ex)
             {

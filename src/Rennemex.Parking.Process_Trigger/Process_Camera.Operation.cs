@@ -64,8 +64,6 @@ namespace Rennemex.Parking.Process_Trigger
             {
 
                 string newCarCode = data.carCode;
-                DateTime inTime = data.inTime;
-                DateTime currentTime = data.currentTime;
                 int channelID = data.channelID;
                 decimal money = data.chargeMoney;
                 string stopTime = data.stopTime;

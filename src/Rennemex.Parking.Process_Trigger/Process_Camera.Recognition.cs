@@ -119,9 +119,8 @@ namespace Rennemex.Parking.Process_Trigger
                         {
                             foreach (var item in lst)
                             {
-                                view_camerabychannel model = item;
-                                if (!dicCamera.ContainsKey(model.CameraID))
-                                    dicCamera[model.CameraID] = model;
+                                if (!dicCamera.ContainsKey(item.CameraID))
+                                    dicCamera[item.CameraID] = item;
                             }
                         }
                     }
@@ -132,24 +131,21 @@ namespace Rennemex.Parking.Process_Trigger
                 {
                     foreach (var item in LstTempCamera)
                     {
-                        view_camerabychannel model = item;
-                        if (!dicCamera.ContainsKey(model.CameraID))
-                            dicCamera[model.CameraID] = model;
+                        if (!dicCamera.ContainsKey(item.CameraID))
+                            dicCamera[item.CameraID] = item;
                     }
                 }
 
                 foreach (var item in lstCamera)
                 {
-                    view_camerabychannel model = item;
-                    if (!dicCamera.ContainsKey(model.CameraID))
-                        dicCamera[model.CameraID] = model;
+                    if (!dicCamera.ContainsKey(item.CameraID))
+                        dicCamera[item.CameraID] = item;
                 }
             }
 
-            foreach (var Item in dicCamera.Values)
+            foreach (var item in dicCamera.Values)
             {
-                view_camerabychannel model = Item;
-                lstTemp.Add(model);
+                lstTemp.Add(item);
             }
             return lstTemp;
         }
@@ -203,11 +199,10 @@ namespace Rennemex.Parking.Process_Trigger
             try
             {
                 LogFile.WriteLogMessage("开始处理触发事件....");
-                CameraResult resultTri = result;
-                if (Judge_TimeIsCorrect(resultTri)) return;
+                if (Judge_TimeIsCorrect(result)) return;
                 ConfigInfo.isPlaying = true; //LED播放中
 
-                List<view_camerabychannel> list = TableDataCache.AllModelCameraList.FindAll(p => p.CameraIP.Trim() == resultTri.cameraip.Trim());
+                List<view_camerabychannel> list = TableDataCache.AllModelCameraList.FindAll(p => p.CameraIP.Trim() == result.cameraip.Trim());
                 if (list == null || list.Count == 0) return;
 
                 if (!CheckCameraMode(list[0].ChannelID)) //判断相机模式是否一致
@@ -365,7 +360,7 @@ namespace Rennemex.Parking.Process_Trigger
                     SendLedDate ledDate = new SendLedDate();
                     ledDate.InOrOut = 0;
                     ledDate.PreCount = preCount;
-                    ledDate.ParkingLotInfoID = Convert.ToInt32(inData.ParkingLotInfoID);
+                    ledDate.ParkingLotInfoID = inData.ParkingLotInfoID;
                     ledDate.LedShowPreCount();
                     LogFile.WriteLogMessage("车辆未进场更新余位信息，preCount：" + preCount + ",parkingLotID：" + inData.ParkingLotInfoID);
 
@@ -398,7 +393,7 @@ namespace Rennemex.Parking.Process_Trigger
                     SendLedDate ledDate = new SendLedDate();
                     ledDate.InOrOut = 0;
                     ledDate.PreCount = preCount;
-                    ledDate.ParkingLotInfoID = Convert.ToInt32(inData.ParkingLotInfoID);
+                    ledDate.ParkingLotInfoID = inData.ParkingLotInfoID;
                     ledDate.LedShowPreCount();
                     LogFile.WriteLogMessage("车辆未进场更新余位信息，preCount：" + preCount + ",parkingLotID：" + inData.ParkingLotInfoID);
 
@@ -450,8 +445,7 @@ namespace Rennemex.Parking.Process_Trigger
 
 
             //处理其他通道
-            var instanceClone1 = DeepCopyHelper.DeepCopyWithXmlSerializer(inData);
-            ProcessOtherChannel(instanceClone1);
+            ProcessOtherChannel(DeepCopyHelper.DeepCopyWithXmlSerializer(inData));
         }
         #endregion
     }

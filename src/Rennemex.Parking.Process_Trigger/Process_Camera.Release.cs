@@ -419,8 +419,6 @@ namespace Rennemex.Parking.Process_Trigger
 
                 Util.LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 结束添加进出记录");
 
-                ACS_Parking.BLL.tc_auxiliarychannelinoutrecord sole = new ACS_Parking.BLL.tc_auxiliarychannelinoutrecord();
-
                 var model = bll_auxiliary_in.GetModelByCarCode(outUserinfo.NewCarCode);
                 if (model != null)
                     bll_auxiliary_in.Delete(model.RrecordID);
