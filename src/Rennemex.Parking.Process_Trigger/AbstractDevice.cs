@@ -527,11 +527,11 @@ namespace Rennemex.Parking.Process_Trigger
                                             sInfo += ",";
                                     }
                                 }
-                                string LeftRightMove = bll_dictype.Get_DicItemValue("PD1X4参数配置", "一位多车提醒");
-                                if (LeftRightMove.Contains('|'))
-                                    CarCodeLedInfo = LeftRightMove.Split('|')[0] + sInfo + LeftRightMove.Split('|')[1];
+                                string alterTemplate = bll_dictype.Get_DicItemValue("PD1X4参数配置", "一位多车提醒");
+                                if (alterTemplate.Contains('|'))
+                                    CarCodeLedInfo = alterTemplate.Split('|')[0] + sInfo + alterTemplate.Split('|')[1];
                                 else
-                                    CarCodeLedInfo = LeftRightMove;
+                                    CarCodeLedInfo = alterTemplate;
                             }
                         }
                         else if (NewCarCode.Contains("@"))

@@ -233,10 +233,10 @@ namespace Rennemex.Parking.Process_Trigger
         {
             LogFile.WriteLogMessage("车牌号" + carCode + ",开始判断车辆是否为长期车...");
             //创建一个长期车用户
-            Boolean b = false;
+            Boolean isLongUser = false;
             tc_userinfo model = null;
-            this.NewCarCode = QueryCarCodeClass.Get_CarCode(carCode, ref b, ref model);
-            IsLongUser = b;
+            this.NewCarCode = QueryCarCodeClass.Get_CarCode(carCode, ref isLongUser, ref model);
+            IsLongUser = isLongUser;
             Userinfo = model;
             
             LogFile.WriteLogMessage("车牌号" + NewCarCode + ",结束判断车辆是否为长期车...");

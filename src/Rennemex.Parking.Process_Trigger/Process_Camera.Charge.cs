@@ -32,19 +32,18 @@ namespace Rennemex.Parking.Process_Trigger
                 if (!outUserinfo.IsAutoOpen) //服务器版/其他车场自动开闸的不进行无感支付
                 {
                     //是否有默认代扣车如果有默认代扣车，就强制选择默认代扣方式
-                    bool isundefaultpark = false;
-                    isundefaultpark = bll_withhold.IsNonSecretPay(outUserinfo.NewCarCode, outUserinfo.model_UserCrdtmIn.Crdtm);
-                    if (ConfigInfo.EnableNonSecretPay && isundefaultpark && outUserinfo.IsTriggerCar &&
+                    bool isNonSecretPayCar = bll_withhold.IsNonSecretPay(outUserinfo.NewCarCode, outUserinfo.model_UserCrdtmIn.Crdtm);
+                    if (ConfigInfo.EnableNonSecretPay && isNonSecretPayCar && outUserinfo.IsTriggerCar &&
                         outUserinfo.ReceivableAmount > 0)
                     {
                         outUserinfo.IsNonSecretOrWithhold = true;
-                        string Time = "yyyy-MM-dd HH:mm:ss";
+                        string timeFormat = "yyyy-MM-dd HH:mm:ss";
                         CommonData.NonSecretPay nonsecretpay = new CommonData.NonSecretPay();
                         nonsecretpay.car_park_id = ConfigInfo.publicParam.xb_car_park_id;
                         nonsecretpay.car_park_name = ConfigInfo.publicParam.xb_car_park_name;
                         nonsecretpay.license_plate_number = outUserinfo.NewCarCode;
-                        nonsecretpay.entering_datetime = outUserinfo.InTime.ToString(Time);
-                        nonsecretpay.charge_datetime = TempCurrentTime.ToString(Time);
+                        nonsecretpay.entering_datetime = outUserinfo.InTime.ToString(timeFormat);
+                        nonsecretpay.charge_datetime = TempCurrentTime.ToString(timeFormat);
 
                         nonsecretpay.receivable_amount = ((int)(outUserinfo.ReceivableAmount * 100)).ToString();
                         nonsecretpay.actual_amount = ((int)(outUserinfo.PaidAmount * 100)).ToString();
@@ -52,7 +51,7 @@ namespace Rennemex.Parking.Process_Trigger
                         nonsecretpay.received_amount = ((int)(outUserinfo.ReceivedAmount * 100)).ToString();
                         nonsecretpay.total_amount = ((int)(outUserinfo.TotalAmount * 100)).ToString();
                         nonsecretpay.discounted_amount = ((int)(outUserinfo.ReductionCost * 100)).ToString();
-                        nonsecretpay.due_datetime = TempCurrentTime.AddMinutes(Convert.ToDouble(ConfigInfo.LeaveTime)).ToString(Time);
+                        nonsecretpay.due_datetime = TempCurrentTime.AddMinutes(Convert.ToDouble(ConfigInfo.LeaveTime)).ToString(timeFormat);
                         nonsecretpay.old_parking_record_id = bll_userCrdtm.Get_InIDByCarCode(outUserinfo.NewCarCode, outUserinfo.model_UserCrdtmIn.Crdtm).ToString();
                         LogFile.WriteLogMessage(string.Format("无感支付开始 车牌:{0} 金额:{1}", outUserinfo.NewCarCode, outUserinfo.ReceivableAmount));
 
@@ -80,7 +79,7 @@ namespace Rennemex.Parking.Process_Trigger
 
                         outUserinfo.IsAutoOpen = false;
                     }
-                    if (ConfigInfo.EnableNonSecretPay && isundefaultpark && outUserinfo.IsTriggerCar &&
+                    if (ConfigInfo.EnableNonSecretPay && isNonSecretPayCar && outUserinfo.IsTriggerCar &&
                         outUserinfo.ReceivableAmount == 0)
                     {
                         LogFile.WriteLogMessage(string.Format("无感支付结束 车牌:{0}", outUserinfo.NewCarCode, outUserinfo.ReceivableAmount));
@@ -242,7 +241,7 @@ namespace Rennemex.Parking.Process_Trigger
 
                             if (ConfigInfo.IsServer)
                             {
-                                YouCaiPayAfterMessageToClient YCPAMTC = new YouCaiPayAfterMessageToClient()
+                                YouCaiPayAfterMessageToClient payAfterMessage = new YouCaiPayAfterMessageToClient()
                                 {
                                     CarCode = outUserinfo.NewCarCode,
                                     ChannelId = outUserinfo.ChannelID,
@@ -259,7 +258,7 @@ namespace Rennemex.Parking.Process_Trigger
                                             var parameterModel = new List<Send_ParameterModel>
                                             {
                                                 new Send_ParameterModel  {
-                                                    Parameter = YCPAMTC,
+                                                    Parameter = payAfterMessage,
                                                     ParameterType = typeof(YouCaiPayAfterMessageToClient).Name
                                                 }
                                             };
@@ -340,9 +339,9 @@ namespace Rennemex.Parking.Process_Trigger
 
         public bool CheckBeforeCharge(OutUserinfo outUserinfo)
         {
-            ACS_Parking.Model.tc_chargerule temp = TableDataCache.AllChargeruleList.Find((o) => { return o.GUID == outUserinfo.ChargeRuleID; });
-            bool issession = (temp != null && temp.ChargeNo.ToString() == "10003") ? ConfigInfo.IsLongUserChargeByTemp : true;
-            if (!issession)
+            ACS_Parking.Model.tc_chargerule chargeRule = TableDataCache.AllChargeruleList.Find((o) => { return o.GUID == outUserinfo.ChargeRuleID; });
+            bool isChargeAllowed = (chargeRule != null && chargeRule.ChargeNo.ToString() == "10003") ? ConfigInfo.IsLongUserChargeByTemp : true;
+            if (!isChargeAllowed)
             {
                 var result = GateClass.EachIssue_IsValidity(outUserinfo.NewCarCode);
                 if (result)
@@ -479,9 +478,9 @@ namespace Rennemex.Parking.Process_Trigger
                 LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + " 开始添加减免记录");
                 if (outUserinfo.IsGjfUser || outUserinfo.WhiteUser)
                 {
-                    ACS_Parking.BLL.tc_Charge_JM Carbean = new ACS_Parking.BLL.tc_Charge_JM();
+                    ACS_Parking.BLL.tc_Charge_JM bll_ChargeJM = new ACS_Parking.BLL.tc_Charge_JM();
                     int userType = outUserinfo.IsGjfUser ? 7 : 6;
-                    ACS_Parking.Model.tc_Charge_JM carModel = Carbean.GetModelByJMKind(userType);
+                    ACS_Parking.Model.tc_Charge_JM carModel = bll_ChargeJM.GetModelByJMKind(userType);
                     if (carModel != null)
                     {
                         ACS_Parking.Model.tc_Charge_JMRecord carJM = new ACS_Parking.Model.tc_Charge_JMRecord();

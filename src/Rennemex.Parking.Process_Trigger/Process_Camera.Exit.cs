@@ -407,8 +407,8 @@ namespace Rennemex.Parking.Process_Trigger
                 LogFile.WriteLogMessage("【出场】" + outUserinfo.NewCarCode + "开始出场前接口判断...");
                 //停车场平台判断本机应收是否比平台应收大,大的话则用平台的费用
                 decimal AppointmentMoney = 0;
-                bool IsReAp = InterfaceConfigInfo.localUpLoadExtendClass.IsUseAppointmentMoney(outUserinfo.NewCarCode, outUserinfo.InTime, changeOutTime, ref AppointmentMoney);
-                if (IsReAp)
+                bool isUseAppointmentMoney = InterfaceConfigInfo.localUpLoadExtendClass.IsUseAppointmentMoney(outUserinfo.NewCarCode, outUserinfo.InTime, changeOutTime, ref AppointmentMoney);
+                if (isUseAppointmentMoney)
                 {
                     outUserinfo.ReceivableAmount = outUserinfo.PaidAmount = AppointmentMoney;
                     LogFile.WriteLogMessage("【出场】出场计费：使用预约接口获取的收费金额：" + AppointmentMoney);

@@ -152,8 +152,8 @@ namespace Rennemex.Parking.Process_Trigger
 
                 if (baseData.IsLongUser)
                 {
-                    string flagString = bll_user.Get_CardType(baseData.Userinfo.Serial).ToString();
-                    if (flagString == "1")
+                    string cardType = bll_user.Get_CardType(baseData.Userinfo.Serial).ToString();
+                    if (cardType == "1")
                     {
                         LogFile.WriteLogMessage("长期用户远距离卡片模式修改抓拍车辆图片路径");
                         CarInOutRecords.IsExistOneMinuteRecord(Convert.ToInt32(baseData.TriggerCamerabychannel.ParkingLotID), baseData.NewCarCode, baseData.Result.imagePath, baseData.TriggerCamerabychannel.InOrOut.ToString());

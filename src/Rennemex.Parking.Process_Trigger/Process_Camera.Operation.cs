@@ -35,21 +35,21 @@ namespace Rennemex.Parking.Process_Trigger
 
                 tc_channel model_channel = bll_channel.GetModel(channelID);
                 tc_cartriggerrecords model = null;
-                int DisposeTime = RemoteOpenWay.OpenGate(model_channel, openType, out model, operatorID, reason);
+                int openResult = RemoteOpenWay.OpenGate(model_channel, openType, out model, operatorID, reason);
 
-                if (DisposeTime == 0 && (openType == OpenGateType.Remote || openType == OpenGateType.HandControl) && model != null)
+                if (openResult == 0 && (openType == OpenGateType.Remote || openType == OpenGateType.HandControl) && model != null)
                 {
                     ProcessInOrOutRecords(model_channel, model);//调用此类中方法
                 }
-                if (DisposeTime == 2)
+                if (openResult == 2)
                 {
                     data.error_message = "道闸处于紧急开闸状态请先解除紧急";
                 }
-                if (DisposeTime == 3)
+                if (openResult == 3)
                 {
                     data.error_message = "道闸处于紧急关闸状态请先解除紧急";
                 }
-                isSuccess = DisposeTime == 0;
+                isSuccess = openResult == 0;
             }
             catch (Exception e)
             {
@@ -360,14 +360,14 @@ namespace Rennemex.Parking.Process_Trigger
                 if (null != parkinglotinfo)
                 {
                     int maxNum_i, stopNum_i;
-                    int tmpNum = 0;
+                    int preNum_i = 0;
 
                     maxNum_i = int.Parse(parkinglotinfo.CountCw.ToString().PadLeft(4, '0'));
                     stopNum_i = int.Parse(parkinglotinfo.StopCw.ToString().PadLeft(4, '0'));
-                    tmpNum = int.Parse(parkinglotinfo.PrepCw.ToString().PadLeft(4, '0'));
-                    tmpNum = tmpNum > 0 ? tmpNum : 0;
+                    preNum_i = int.Parse(parkinglotinfo.PrepCw.ToString().PadLeft(4, '0'));
+                    preNum_i = preNum_i > 0 ? preNum_i : 0;
                     if (null != ShowParkingNumberEvent)
-                        ShowParkingNumberEvent(maxNum_i, stopNum_i, tmpNum);
+                        ShowParkingNumberEvent(maxNum_i, stopNum_i, preNum_i);
                 }
             }
         }

@@ -331,8 +331,8 @@ namespace Rennemex.Parking.Process_Trigger
                 if (LstCamera != null && LstCamera.Count > 0)
                 {
                     //获取入场记录
-                    var intRecordModel = bll_crdtmIn.GetModelByCarCodeAndTime(carCode, inTime);
-                    if (intRecordModel != null)
+                    var inRecordModel = bll_crdtmIn.GetModelByCarCodeAndTime(carCode, inTime);
+                    if (inRecordModel != null)
                     {
                         var lstTriggerData = bll_Trigger.GetLastModelsOrderByChannel();
                         if (lstTriggerData != null && lstTriggerData.Count > 0)
@@ -361,7 +361,7 @@ namespace Rennemex.Parking.Process_Trigger
                                     result.pateno = trigger.CarCode;
                                     result.imagePath = trigger.CarImage;
 
-                                    OutUserinfo outUserinfo = new OutUserinfo(intRecordModel, outTime, result, camerabychannel);
+                                    OutUserinfo outUserinfo = new OutUserinfo(inRecordModel, outTime, result, camerabychannel);
 
                                     ProcessOutWithInRecord(outUserinfo);
 
