@@ -52,15 +52,5 @@ namespace ACS_Parking.Model
         /// 每日封顶金额，0为不封顶
         /// </summary>
         public decimal DayMaxMoney { get; set; }
-
-        /// <summary>
-        /// 收费规则编号（同ChargeRuleID）
-        /// </summary>
-        public int RecordId { get { return ChargeRuleID; } }
-
-        /// <summary>
-        /// 收费规则编号（同ChargeRuleID）
-        /// </summary>
-        public int GUID { get { return ChargeRuleID; } }
     }
 }

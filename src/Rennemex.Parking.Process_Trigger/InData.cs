@@ -534,7 +534,7 @@ namespace Rennemex.Parking.Process_Trigger
             {
                 ConfigInfo.isPlaying = false;
 
-                int longUserType = 0;
+                int remainingDays = 0;
                 ACS_Parking.BLL.tc_deptcarinfo deptCarBll = new ACS_Parking.BLL.tc_deptcarinfo();
 
                 //播放进场语音
@@ -546,17 +546,17 @@ namespace Rennemex.Parking.Process_Trigger
                 ACS_Parking.BLL.tc_userinfo UserInfoBll = new ACS_Parking.BLL.tc_userinfo();
                 if (UserInfoBll.IsLongUserByCarCode(NewCarCode))
                 {
-                    if (PublicClass.GetLongUserInfor(NewCarCode, ref longUserType))
+                    if (PublicClass.GetLongUserInfor(NewCarCode, ref remainingDays))
                     {
                         //进出场
-                        DXPlayLongUserSoundIn(800, longUserType);
+                        DXPlayLongUserSoundIn(800, remainingDays);
                     }
                 }
                 else if (deptCarBll.IsExist_CarCode(NewCarCode))
                 {
-                    if (PublicClass.GetDeptLongUserInfor(NewCarCode, ref longUserType))
+                    if (PublicClass.GetDeptLongUserInfor(NewCarCode, ref remainingDays))
                     {
-                        DXPlayLongUserSoundIn(800, longUserType);
+                        DXPlayLongUserSoundIn(800, remainingDays);
                     }
                 }
             }

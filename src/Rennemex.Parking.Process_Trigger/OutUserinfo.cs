@@ -1000,7 +1000,7 @@ namespace Rennemex.Parking.Process_Trigger
             try
             {
                 ConfigInfo.isPlaying = false;
-                int totalDay = 0;
+                int remainingDays = 0;
                 tc_deptcarinfo bll_tc_deptcarinfo = new tc_deptcarinfo();
 
                 Thread.Sleep(50);
@@ -1009,24 +1009,24 @@ namespace Rennemex.Parking.Process_Trigger
                 bool isSpecialCase = ACS_Parking.Commons.EntityHelper.IsSpecialCase(NewCarCode);
                 if (user.IsLongUserByCarCode(NewCarCode))
                 {
-                    if (PublicClass.GetLongUserInfor(NewCarCode, ref totalDay))
+                    if (PublicClass.GetLongUserInfor(NewCarCode, ref remainingDays))
                     {
                         
                         Thread.Sleep(1500);
                         if (isSpecialCase == false)
                         {
-                            DXPlayLongUserSoundOut(800, totalDay);
+                            DXPlayLongUserSoundOut(800, remainingDays);
                         }
                     }
                 }
                 else if (bll_tc_deptcarinfo.IsExist_CarCode(NewCarCode))
                 {
-                    if (PublicClass.GetDeptLongUserInfor(NewCarCode, ref totalDay))
+                    if (PublicClass.GetDeptLongUserInfor(NewCarCode, ref remainingDays))
                     {
                         Thread.Sleep(1500);
                         if (isSpecialCase == false)
                         {
-                            DXPlayLongUserSoundOut(800, totalDay);
+                            DXPlayLongUserSoundOut(800, remainingDays);
                         }
                     }
                 }

@@ -339,7 +339,7 @@ namespace Rennemex.Parking.Process_Trigger
 
         public bool CheckBeforeCharge(OutUserinfo outUserinfo)
         {
-            ACS_Parking.Model.tc_chargerule chargeRule = TableDataCache.AllChargeruleList.Find((o) => { return o.GUID == outUserinfo.ChargeRuleID; });
+            ACS_Parking.Model.tc_chargerule chargeRule = TableDataCache.AllChargeruleList.Find((o) => { return o.ChargeRuleID == outUserinfo.ChargeRuleID; });
             bool isChargeAllowed = (chargeRule != null && chargeRule.ChargeNo.ToString() == "10003") ? ConfigInfo.IsLongUserChargeByTemp : true;
             if (!isChargeAllowed)
             {

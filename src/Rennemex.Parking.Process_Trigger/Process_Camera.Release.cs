@@ -109,7 +109,7 @@ namespace Rennemex.Parking.Process_Trigger
             #endregion
 
             #region 临时车--上传到手机平台
-            ACS_Parking.Model.tc_chargerule model_ChargeRule = TableDataCache.AllChargeruleList.Find(x => x.RecordId == outUserinfo.ChargeRuleID);
+            ACS_Parking.Model.tc_chargerule model_ChargeRule = TableDataCache.AllChargeruleList.Find(x => x.ChargeRuleID == outUserinfo.ChargeRuleID);
             //收费方式是手机扫码收费的时候上传到手机平台，车辆入场时，内场触发的是上传场内记录，出场上传全部进出记录
             if (ConfigInfo.IsUpLoadMobilceService && model_ChargeRule != null && model_ChargeRule.ChargeNo.ToString() == "10007")
             {

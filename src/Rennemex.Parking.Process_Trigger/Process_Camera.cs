@@ -24,17 +24,17 @@ namespace Rennemex.Parking.Process_Trigger
         {
             LogFile.WriteLogMessage(inData.NewCarCode + "【进场】开始进场条件判断....");
             LogFile.WriteLogMessage("【进场】开始判断车辆是否黑名单");
-            string realtion = string.Empty;
-            bool isBlack = GateClass.IsBlackCarCode(inData.NewCarCode, out realtion);
+            string reason = string.Empty;
+            bool isBlack = GateClass.IsBlackCarCode(inData.NewCarCode, out reason);
             LogFile.WriteLogMessage("【进场】结束判断车辆是否黑名单");
             if (isBlack)
             {
                 inData.ledMsg = ConfigInfo.BlackCarcodeAlter;
-                AlertIn("信息提示", ConfigInfo.BlackCarcodeAlter + "," + realtion);
+                AlertIn("信息提示", ConfigInfo.BlackCarcodeAlter + "," + reason);
                 inData.triggerCarCodeInType = CommonData.TriggerCarCodeInType.BlackCarCode;
                 inData.Remark = "黑名单不允许进场";
                 inData.IsChannleControl = true;
-                LogFile.WriteLogMessage("【进场】黑名单不允许进场:" + realtion);
+                LogFile.WriteLogMessage("【进场】黑名单不允许进场:" + reason);
 
                 ACS_Parking.BLL.tc_usercarcodeblackrecords bll_tc_usercarcodeblackrecords = new ACS_Parking.BLL.tc_usercarcodeblackrecords();
                 bll_tc_usercarcodeblackrecords.Add(inData.NewCarCode, inData.CurrentTime, inData.ChannelID, DateTime.Now, OperatorInfo.Model_operator.OperatorID);

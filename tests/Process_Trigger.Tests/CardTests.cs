@@ -55,9 +55,9 @@ namespace Process_Trigger.Tests
         {
             Process_Camera core = TestDb.Reset("INSERT INTO tc_cartriggerrecords (CameraID, ChannelID, CarCode, CarImage, TriggerDate, TriggerState) VALUES (1, 1, '京A12345', '', now(), 1)");
             Assert.False(core.Process_CarCodeAndSerial("1", "01", "京B44444", "00000009", "0", "", 1));
-            Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_cartriggerrecords")));
+            Assert.Equal(1, TestDb.Count("select count(*) from tc_cartriggerrecords"));
             Assert.True(core.Process_CarCodeAndSerial("1", "01", "京A12345", "00000001", "0", "", 1));
-            Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_cartriggerrecords")));
+            Assert.Equal(0, TestDb.Count("select count(*) from tc_cartriggerrecords"));
         }
     }
 }

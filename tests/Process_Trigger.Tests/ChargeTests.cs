@@ -22,9 +22,9 @@ namespace Process_Trigger.Tests
 
             core.Sure_Charge(shown);
 
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_out_all where CarCode='京B90009' and InTime < OutTime - interval 2 hour and PaidAmount=15")) == 1));
-            Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_chargerecordinfo where NewCarCode='京B90009' and PaidAmount=15")));
-            Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B90009'")));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京B90009' and InTime < OutTime - interval 2 hour and PaidAmount=15") == 1));
+            Assert.Equal(1, TestDb.Count("select count(*) from tc_chargerecordinfo where NewCarCode='京B90009' and PaidAmount=15"));
+            Assert.Equal(0, TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B90009'"));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：2(127.0.0.12)，通道：2，车牌：京B90009")));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("LED 127.0.0.22:5005 显示: 余位100（"), 15000));
         }
@@ -50,8 +50,8 @@ namespace Process_Trigger.Tests
                 long mark = TestDb.LogMark();
                 core.Sure_Charge(o);
                 Assert.Equal(1.00m, Convert.ToDecimal(TestDb.Scalar("select Balance from tc_userinfo where CarCode='京A00003'")));
-                Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_chargerecordinfo")));
-                Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_out_all")));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_chargerecordinfo"));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_out_all"));
                 System.Threading.Thread.Sleep(300);
                 Assert.DoesNotContain("道闸命令", TestDb.LogSince(mark));
             }

@@ -15,7 +15,7 @@ namespace Process_Trigger.Tests
     {
         static int InCount(string carCode)
         {
-            return Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='" + carCode + "'"));
+            return TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='" + carCode + "'");
         }
 
         [Fact]
@@ -32,7 +32,7 @@ namespace Process_Trigger.Tests
             CameraHelp.Recognize("127.0.0.11", "京B20001");
 
             Assert.True(TestDb.Wait(() => InCount("京B20001") == 1));
-            Assert.Equal(1, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B20001' and ChannelID=1 and ParkingLotID=1 and ChargeRuleID=1 and GUID<>''")));
+            Assert.Equal(1, TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B20001' and ChannelID=1 and ParkingLotID=1 and ChargeRuleID=1 and GUID<>''"));
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：1(127.0.0.11)，通道：1，车牌：京B20001")));
             Assert.True(TestDb.Wait(() => Regex.IsMatch(TestDb.LogSince(mark), "LED 127.0.0.21:5005 显示: 第1行:京B20001 .*第3行:临时车"), 15000));
             Assert.True(TestDb.Wait(() => events.Contains("bind 京B20001") && events.Contains("in 京B20001")));
@@ -64,7 +64,7 @@ namespace Process_Trigger.Tests
 
             CameraHelp.Recognize("127.0.0.11", "京B66666");
 
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercarcodeblackrecords where CarCode='京B66666' and ChannelID=1")) == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercarcodeblackrecords where CarCode='京B66666' and ChannelID=1") == 1));
             Assert.Contains(ConfigInfo.BlackCarcodeAlter + ",逃费", alerts);
             Assert.Equal(0, InCount("京B66666"));
             Process_Camera.AlertInEvent -= alert;

@@ -21,7 +21,7 @@ namespace Process_Trigger.Tests
         public static void EnterBefore(string carCode, int minutesAgo)
         {
             CameraHelp.Recognize("127.0.0.11", carCode);
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='" + carCode + "'")) == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='" + carCode + "'") == 1));
             TestDb.Scalar("update tc_usercrdtm_in set Crdtm=Crdtm - interval " + minutesAgo + " minute where CarCode='" + carCode + "'");
             TestDb.Scalar("update tc_usercrdtm set Crdtm=Crdtm - interval " + minutesAgo + " minute where CarCode='" + carCode + "'");
         }
@@ -93,7 +93,7 @@ namespace Process_Trigger.Tests
             long mark = TestDb.LogMark();
             Exit("京A12345");
             Assert.True(TestDb.Wait(() => TestDb.LogSince(mark).Contains("道闸命令：开闸，相机：2(127.0.0.12)，通道：2，车牌：京A12345")));
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_out_all where CarCode='京A12345'")) == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_out_all where CarCode='京A12345'") == 1));
 
             EnterBefore("京B1234警", 300);
             mark = TestDb.LogMark();

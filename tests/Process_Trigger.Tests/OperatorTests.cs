@@ -20,7 +20,7 @@ namespace Process_Trigger.Tests
             OperateGateData open = new OperateGateData { channelID = 1, openType = OpenGateType.Remote, operatorID = 1, reason = "访客" };
             Assert.True(core.OperateGate(open));
             Assert.Contains("道闸命令：开闸，相机：1(127.0.0.11)，通道：1", TestDb.LogSince(mark));
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm where ChannelID=1 and InOrOut=0")) == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm where ChannelID=1 and InOrOut=0") == 1));
 
             AbstractCamera.UrgentState["2"] = 3;
             try

@@ -11,7 +11,7 @@ namespace Process_Trigger.Tests
     /// </summary>
     public class SpacesTests
     {
-        static int Free() { return Convert.ToInt32(TestDb.Scalar("select PrepCw from tc_parkinglotinfo where RecordId=1")); }
+        static int Free() { return TestDb.Count("select PrepCw from tc_parkinglotinfo where RecordId=1"); }
 
         [Fact]
         public void 进场减少出场增加余位_固定车位不变()
@@ -30,7 +30,7 @@ namespace Process_Trigger.Tests
             Assert.True(TestDb.Wait(() => Free() == 100 && shown == 100));
 
             CameraHelp.Recognize("127.0.0.11", "京A00005");
-            Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京A00005'")) == 1));
+            Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京A00005'") == 1));
             System.Threading.Thread.Sleep(500);
             Assert.Equal(100, Free());
             Process_Camera.ShowParkingNumberEvent -= show;
@@ -45,11 +45,11 @@ namespace Process_Trigger.Tests
             try
             {
                 CameraHelp.Recognize("127.0.0.11", "京B66662");
-                Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_tempcarwaitinfo where CarCode='京B66662'")) == 1));
-                Assert.Equal(0, Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B66662'")));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_tempcarwaitinfo where CarCode='京B66662'") == 1));
+                Assert.Equal(0, TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B66662'"));
 
                 CameraHelp.Recognize("127.0.0.12", "京B66661");
-                Assert.True(TestDb.Wait(() => Convert.ToInt32(TestDb.Scalar("select count(*) from tc_usercrdtm_in where CarCode='京B66662'")) == 1, 10000));
+                Assert.True(TestDb.Wait(() => TestDb.Count("select count(*) from tc_usercrdtm_in where CarCode='京B66662'") == 1, 10000));
             }
             finally { ConfigInfo.IsAutoComeIn = false; }
         }

@@ -13,9 +13,9 @@ namespace ACS_Parking.Commons
         /// 长期用户有效期提醒：按车牌查长期用户，取有效期剩余天数
         /// </summary>
         /// <param name="carCode">车牌号</param>
-        /// <param name="totalDay">有效期剩余天数（过期为-1）</param>
+        /// <param name="remainingDays">有效期剩余天数（过期为-1）</param>
         /// <returns>剩余天数在提醒天数（ConfigInfo.LongUserValidReminder）以内时返回true，需要语音提醒</returns>
-        public static bool GetLongUserInfor(string carCode, ref int totalDay)
+        public static bool GetLongUserInfor(string carCode, ref int remainingDays)
         {
             try
             {
@@ -23,8 +23,8 @@ namespace ACS_Parking.Commons
                 if (user == null)
                     return false;
 
-                totalDay = ValidationGateClass.GetLongUserInfor(user, null);
-                return totalDay >= 0 && totalDay <= ConfigInfo.LongUserValidReminder;
+                remainingDays = ValidationGateClass.GetLongUserInfor(user, null);
+                return remainingDays >= 0 && remainingDays <= ConfigInfo.LongUserValidReminder;
             }
             catch (Exception ex)
             {
@@ -37,9 +37,9 @@ namespace ACS_Parking.Commons
         /// 单位用户有效期提醒：按车牌查单位用户，取单位有效期剩余天数
         /// </summary>
         /// <param name="carCode">车牌号</param>
-        /// <param name="totalDay">有效期剩余天数（过期为-1）</param>
+        /// <param name="remainingDays">有效期剩余天数（过期为-1）</param>
         /// <returns>剩余天数在提醒天数以内时返回true</returns>
-        public static bool GetDeptLongUserInfor(string carCode, ref int totalDay)
+        public static bool GetDeptLongUserInfor(string carCode, ref int remainingDays)
         {
             try
             {
@@ -47,8 +47,8 @@ namespace ACS_Parking.Commons
                 if (dept == null)
                     return false;
 
-                totalDay = ValidationGateClass.GetLongUserInfor(null, dept);
-                return totalDay >= 0 && totalDay <= ConfigInfo.LongUserValidReminder;
+                remainingDays = ValidationGateClass.GetLongUserInfor(null, dept);
+                return remainingDays >= 0 && remainingDays <= ConfigInfo.LongUserValidReminder;
             }
             catch (Exception ex)
             {

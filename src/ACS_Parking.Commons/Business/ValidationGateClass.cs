@@ -108,10 +108,10 @@ namespace ACS_Parking.Commons
         /// 是否黑名单车辆（tc_usercarcodeblackinfo，未删除）；黑名单记录由调用方保存
         /// </summary>
         /// <param name="carCode">车牌号</param>
-        /// <param name="realtion">黑名单原因</param>
-        public bool IsBlackCarCode(string carCode, out string realtion)
+        /// <param name="reason">黑名单原因</param>
+        public bool IsBlackCarCode(string carCode, out string reason)
         {
-            realtion = string.Empty;
+            reason = string.Empty;
             if (string.IsNullOrEmpty(carCode) || carCode == "无车牌")
                 return false;
             try
@@ -122,8 +122,8 @@ namespace ACS_Parking.Commons
                 if (model == null)
                     return false;
 
-                realtion = model.Remark ?? string.Empty;
-                LogFile.WriteLogMessage("黑名单车辆：" + carCode + "，原因：" + realtion);
+                reason = model.Remark ?? string.Empty;
+                LogFile.WriteLogMessage("黑名单车辆：" + carCode + "，原因：" + reason);
                 return true;
             }
             catch (Exception ex)
